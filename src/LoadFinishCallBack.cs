@@ -1,0 +1,5 @@
+using UnityEngine;
+
+/* LoadFinishCallBack - 加载回调
+ */
+public delegate void LoadFinishCallBack(Object asset);
