@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static UniLua.Tools;
 
 /// <summary>
 /// Pooled bag slot. While it shows an item it is in the bag's busy list; after Clear it goes back
@@ -82,7 +81,7 @@ public class BagItem : MonoBehaviour , IPointerClickHandler , IDragHandler {
     public void OnDrag( PointerEventData eventData ) {
         // Only drag-type items start a drag, and only one at a time. Throws if a drag hits a
         // cleared slot, since m_Info is then null.
-        if ( m_Info.m_ItemType == ItemType.TYPE_DRAG && !m_WindowBag.m_IsDraged ) {
+        if ( m_Info.m_ItemType == ItemType.Normal && !m_WindowBag.m_IsDraged ) {
             SoundManager.Instance.PlayEffect( SoundName.effect_uiclick );
 
             m_WindowBag.DragStart( this );

@@ -74,7 +74,7 @@ public class IAPManager : IStoreListener
     private void ProcessPurchase(string productID)
     {
         ProductName productName = (ProductName)Enum.Parse(typeof(ProductName), productID);
-        if (productName == ProductName.donthomework_addhint)
+        if (productName == ProductName.donthomework_getallhints)
         {
             GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyGetHint, true.ToString());
             UIRoot.Instance.ShowFloat(LanguageID.BtnGetHint);

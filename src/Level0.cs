@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using static UniLua.Tools;
 
 /// <summary>
 /// Intro level: the task succeeds only if the TV is opened after the 5 s callback sets m_Out.

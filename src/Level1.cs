@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using static UniLua.Tools;
 
 /// <summary>
 /// Level won by putting the wet cloth on while the TV is off; other paths lose.

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using static UniLua.Tools;
 
 /// <summary>
 /// Level where choices are made with item operations and taps; only the bread path wins.

@@ -1,6 +1,4 @@
-using EvmeVex;
 using DG.Tweening;
-using DG.Tweening.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

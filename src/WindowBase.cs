@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using static UniLua.Tools;
 
 /// <summary>
 /// Base for windows; holds the depth and name used to identify them.

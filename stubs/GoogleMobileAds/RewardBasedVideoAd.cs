@@ -1,0 +1,71 @@
+// Stand-in for Google Mobile Ads (AdMob): RewardBasedVideoAd, the single rewarded-video ad.
+// LoadAd reports OnAdLoaded at once (or OnAdFailedToLoad when MobileAds.NoFill is set); Show on a
+// loaded ad counts it in ShowCount and raises OnAdStarted, OnAdRewarded, OnAdClosed in that order,
+// after which the ad must be loaded again.
+
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class RewardBasedVideoAd
+    {
+        private static readonly RewardBasedVideoAd m_Instance = new RewardBasedVideoAd();
+
+        public static RewardBasedVideoAd Instance
+        {
+            get
+            {
+                return m_Instance;
+            }
+        }
+
+        private bool m_Loaded;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdStarted;
+        public event EventHandler<EventArgs> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        /// <summary>
+        /// How many times the video was shown.
+        /// </summary>
+        public int ShowCount { get; private set; }
+
+        private RewardBasedVideoAd()
+        {
+        }
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            if (MobileAds.NoFill)
+            {
+                m_Loaded = false;
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+            }
+            else
+            {
+                m_Loaded = true;
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public bool IsLoaded()
+        {
+            return m_Loaded;
+        }
+
+        public void Show()
+        {
+            if (!m_Loaded)
+            {
+                return;
+            }
+            m_Loaded = false;
+            ShowCount++;
+            OnAdStarted?.Invoke(this, EventArgs.Empty);
+            OnAdRewarded?.Invoke(this, EventArgs.Empty);
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

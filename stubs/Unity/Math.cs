@@ -1,0 +1,236 @@
+// Stand-in for Unity's math types (UnityEngine.Vector2/3, Quaternion, Color, Rect, Mathf, Random):
+// only the members the game calls.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector2
+    {
+        public float x;
+        public float y;
+
+        public Vector2(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public static Vector2 zero => new Vector2(0, 0);
+        public static Vector2 one => new Vector2(1, 1);
+        public static Vector2 up => new Vector2(0, 1);
+        public static Vector2 down => new Vector2(0, -1);
+        public static Vector2 left => new Vector2(-1, 0);
+        public static Vector2 right => new Vector2(1, 0);
+
+        public float magnitude => (float)Math.Sqrt(x * x + y * y);
+        public float sqrMagnitude => x * x + y * y;
+        public Vector2 normalized
+        {
+            get
+            {
+                float m = magnitude;
+                return m > 1e-5f ? new Vector2(x / m, y / m) : zero;
+            }
+        }
+
+        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
+        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
+        public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) => new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
+
+        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
+        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
+        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
+        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
+        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
+        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
+
+        public override bool Equals(object other) => other is Vector2 v && this == v;
+        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
+        public override string ToString() => string.Format("({0:F1}, {1:F1})", x, y);
+    }
+
+    [Serializable]
+    public struct Vector3
+    {
+        public float x;
+        public float y;
+        public float z;
+
+        public Vector3(float x, float y, float z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+
+        public Vector3(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+            z = 0;
+        }
+
+        public static Vector3 zero => new Vector3(0, 0, 0);
+        public static Vector3 one => new Vector3(1, 1, 1);
+        public static Vector3 up => new Vector3(0, 1, 0);
+        public static Vector3 down => new Vector3(0, -1, 0);
+        public static Vector3 left => new Vector3(-1, 0, 0);
+        public static Vector3 right => new Vector3(1, 0, 0);
+        public static Vector3 forward => new Vector3(0, 0, 1);
+
+        public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+        public float sqrMagnitude => x * x + y * y + z * z;
+        public Vector3 normalized
+        {
+            get
+            {
+                float m = magnitude;
+                return m > 1e-5f ? new Vector3(x / m, y / m, z / m) : zero;
+            }
+        }
+
+        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
+        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+        public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
+        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
+        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+
+        public override bool Equals(object other) => other is Vector3 v && this == v;
+        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+        public override string ToString() => string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
+    }
+
+    /// <summary>
+    /// Rotations here are kept as Euler angles in degrees; the game turns UI about z only.
+    /// </summary>
+    [Serializable]
+    public struct Quaternion
+    {
+        public Vector3 m_Euler;
+
+        public static Quaternion identity => new Quaternion();
+        public static Quaternion Euler(Vector3 euler) => new Quaternion { m_Euler = euler };
+        public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
+        public Vector3 eulerAngles
+        {
+            get => new Vector3(Mathf.Repeat(m_Euler.x, 360), Mathf.Repeat(m_Euler.y, 360), Mathf.Repeat(m_Euler.z, 360));
+            set => m_Euler = value;
+        }
+
+        public static Quaternion operator *(Quaternion a, Quaternion b) => Euler(a.m_Euler + b.m_Euler);
+        public static bool operator ==(Quaternion a, Quaternion b) => a.eulerAngles == b.eulerAngles;
+        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
+        public override bool Equals(object other) => other is Quaternion q && this == q;
+        public override int GetHashCode() => m_Euler.GetHashCode();
+        public override string ToString() => eulerAngles.ToString();
+    }
+
+    [Serializable]
+    public struct Color
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public Color(float r, float g, float b) : this(r, g, b, 1)
+        {
+        }
+
+        public static Color white => new Color(1, 1, 1, 1);
+        public static Color black => new Color(0, 0, 0, 1);
+        public static Color red => new Color(1, 0, 0, 1);
+        public static Color green => new Color(0, 1, 0, 1);
+        public static Color yellow => new Color(1, 0.92f, 0.016f, 1);
+        public static Color clear => new Color(0, 0, 0, 0);
+
+        public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
+        public static Color LerpUnclamped(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+        public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
+        public static bool operator !=(Color x, Color y) => !(x == y);
+        public override bool Equals(object other) => other is Color c && this == c;
+        public override int GetHashCode() => r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ a.GetHashCode();
+        public override string ToString() => string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+    }
+
+    [Serializable]
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public bool Contains(Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
+    }
+
+    public static class Mathf
+    {
+        public const float PI = (float)Math.PI;
+        public const float Deg2Rad = PI / 180f;
+        public const float Rad2Deg = 180f / PI;
+
+        public static float Abs(float f) => Math.Abs(f);
+        public static int Abs(int i) => Math.Abs(i);
+        public static float Sin(float f) => (float)Math.Sin(f);
+        public static float Cos(float f) => (float)Math.Cos(f);
+        public static float Sqrt(float f) => (float)Math.Sqrt(f);
+        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
+        public static float Min(float a, float b) => a < b ? a : b;
+        public static float Max(float a, float b) => a > b ? a : b;
+        public static int Min(int a, int b) => a < b ? a : b;
+        public static int Max(int a, int b) => a > b ? a : b;
+        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+        public static float Clamp01(float value) => Clamp(value, 0f, 1f);
+        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
+        public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
+        public static int RoundToInt(float f) => (int)Math.Round(f);
+        public static int FloorToInt(float f) => (int)Math.Floor(f);
+        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+        public static float Sign(float f) => f >= 0f ? 1f : -1f;
+        public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-6f);
+    }
+
+    public static class Random
+    {
+        private static System.Random s_Random = new System.Random();
+
+        public static float value => (float)s_Random.NextDouble();
+
+        /// <summary>Inclusive of both ends for floats, exclusive of max for ints, as Unity's.</summary>
+        public static float Range(float min, float max) => min + (float)s_Random.NextDouble() * (max - min);
+        public static int Range(int min, int max) => max <= min ? min : s_Random.Next(min, max);
+    }
+}
