@@ -20,6 +20,10 @@ namespace DG.Tweening
         /// <summary>The root tweens alive, in creation order.</summary>
         private static readonly List<Tween> s_Tweens = new List<Tween>();
 
+        /// <summary>Time.frameCount when last looked at; it only goes back when Engine.Reset
+        /// starts the player anew.</summary>
+        private static int s_LastFrame;
+
         static TweenManager()
         {
             Engine.LateFrame += Update;
@@ -27,6 +31,7 @@ namespace DG.Tweening
 
         public static void Add(Tween t)
         {
+            CheckNewStart();
             s_Tweens.Add(t);
         }
 
@@ -35,8 +40,27 @@ namespace DG.Tweening
             s_Tweens.Remove(t);
         }
 
+        /// <summary>A new start of the player has no tweens: those of the run before are
+        /// dropped without callbacks.</summary>
+        private static void CheckNewStart()
+        {
+            int frame = Time.frameCount;
+            if (frame < s_LastFrame)
+            {
+                foreach (Tween t in s_Tweens)
+                {
+                    t.m_Active = false;
+                    t.m_Playing = false;
+                    t.m_Version++;
+                }
+                s_Tweens.Clear();
+            }
+            s_LastFrame = frame;
+        }
+
         private static void Update()
         {
+            CheckNewStart();
             // Tweens made during this update start at the next one.
             Tween[] tweens = s_Tweens.ToArray();
             foreach (Tween t in tweens)
