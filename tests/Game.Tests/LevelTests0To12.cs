@@ -1,0 +1,197 @@
+using Xunit;
+
+/// <summary>
+/// JOBS.md job 3 for levels L0-L12: each level is started from the menu and won through its
+/// hotspots, items and buttons (success shown, next level unlocked, achievement 0 granted), then
+/// restarted from the result window and lost (failure shown, LevelNow unchanged).
+/// </summary>
+public class LevelTests0To12 : GameTest
+{
+    /// <summary>
+    /// Runs Player commands separated by ';'. "use X" gets item X from its Get hotspot, waits for
+    /// the fly-in, selects it and taps its Set hotspot; "drag X" drags it onto the Set hotspot;
+    /// "none" checks that no result shows yet.
+    /// </summary>
+    private void Run(string script)
+    {
+        foreach (string part in script.Split(';'))
+        {
+            string step = part.Trim();
+            string[] words = step.Split(' ');
+            if (words[0] == "use")
+            {
+                Play("tap Get" + words[1], "wait 1", "item " + words[1] + " tap", "tap Set" + words[1]);
+            }
+            else if (words[0] == "drag")
+            {
+                Play("tap Get" + words[1], "wait 1", "item " + words[1] + " drag", "drop Set" + words[1]);
+            }
+            else if (step == "none")
+            {
+                Assert.Equal(-1, Result());
+            }
+            else
+            {
+                Play(step);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Starts level n as a player who has reached it: the save says n, the app starts on its page
+    /// and Start opens it. (GameTest.StartLevel pages past the menu's cached furthest level, 0 after
+    /// boot, so for n above 0 Start opens the more-games address instead.)
+    /// </summary>
+    private void Open(int n)
+    {
+        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, n.ToString());
+        Reboot();
+        Play("call Window_Game Btn_Start");
+        Assert.Equal("L" + n, Game.m_LevelNow.m_LevelName);
+    }
+
+    /// <summary>Starts level n, plays the script and checks the win, the unlock and achievement 0.</summary>
+    private void Win(int n, string script)
+    {
+        Open(n);
+        Run(script);
+        Assert.Equal(1, Result());
+        Assert.Equal((n + 1).ToString(), Saved(AppConst.KeyLevelNow));
+        Assert.Equal("True", Saved("L" + n + "A0"));
+    }
+
+    /// <summary>
+    /// Restarts the level from the result window, plays the script and checks the loss, that
+    /// LevelNow stayed and, when given, the failure's achievement.
+    /// </summary>
+    private void Lose(int n, string script, int achievement = -1)
+    {
+        Play("call Window_Result Btn_Restart");
+        Assert.Equal(-1, Result());
+        Assert.Equal("L" + n, Game.m_LevelNow.m_LevelName);
+        Run(script);
+        Assert.Equal(0, Result());
+        Assert.Equal((n + 1).ToString(), Saved(AppConst.KeyLevelNow));
+        if (achievement >= 0)
+        {
+            Assert.Equal("True", Saved("L" + n + "A" + achievement));
+        }
+    }
+
+    [Fact]
+    public void Level0_TvOpenedAfterTheCueWinsAndBeforeItLoses()
+    {
+        // The result only shows after the 7.4 s music scene.
+        Win(0, "wait 6; tap OpenTV; wait 7; none; wait 1");
+        Lose(0, "tap OpenTV; wait 4", 2);
+        // The dial runs out after 30 s; the level's own time-out grants achievement 1.
+        Lose(0, "wait 29; none; wait 3", 1);
+    }
+
+    [Fact]
+    public void Level1_WetClothAfterTheTvIsOffWinsAndDryClothLoses()
+    {
+        Win(1, "tap CloseTV; use L1WetCloth; wait 4");
+        Lose(1, "drag L1Cloth; wait 6", 1);
+        Lose(1, "use L1WetCloth; wait 5", 2);
+    }
+
+    [Fact]
+    public void Level2_ColaAndPotatoWinAndLosingAllHeartsLoses()
+    {
+        Win(2, "tap OpenDoor; use L2Cola; use L2Potato; wait 4");
+        // Four hearts drop one each 2 s, then the failure scene's 3 s delay.
+        Lose(2, "tap OpenDoor; wait 7; none; wait 5", 1);
+        Lose(2, "tap OpenDoor; use L2Tape; wait 5", 2);
+    }
+
+    [Fact]
+    public void Level3_SwitchWithGlovesAndSocketWinsAndBareHandsLose()
+    {
+        Win(3, "use L3Gloves; use L3Socket; tap OpenL3Switch; wait 4");
+        Lose(3, "tap OpenL3Switch; wait 5", 1);
+        Lose(3, "tap SocketClick; wait 3", 2);
+    }
+
+    [Fact]
+    public void Level4_GameConsoleWinsAndTheDoorOpensAfter20Seconds()
+    {
+        Win(4, "use L4GameConsole; wait 3");
+        Lose(4, "wait 19; none; wait 4", 1);
+        Lose(4, "tap AchelousClick; wait 3", 2);
+        // Locking the door stops its 20 s timer; then the 30 s dial runs out.
+        Lose(4, "tap LockL4Door; wait 29; none; wait 3");
+    }
+
+    [Fact]
+    public void Level5_ShakenFlourAndHotThermometerWinAndThePotLoses()
+    {
+        // Shaking the phone in room 3 drops the flour and marks hint step 7.
+        Win(5, "call Window_Game Btn_LevelNextPrev 1; shake; use L5Thermometer; wait 1; "
+            + "item L5HotThermometer tap; tap SetL5HotThermometer; use L5Flour; wait 4");
+        Assert.Equal("True", Saved("L5H7"));
+        Lose(5, "use L5PotRole; wait 4", 1);
+        Lose(5, "use L5ThermometerFire; wait 4", 2);
+    }
+
+    [Fact]
+    public void Level6_BigMarbleWinsAndTheNormalMarbleLoses()
+    {
+        Win(6, "call Level6 Btn_Go; tap GetL6BigMarbles; wait 1; tap GameStart; call Pop6Game Btn_Go; wait 8");
+        Assert.Equal("True", Saved("L6A2"));
+        Lose(6, "call Level6 Btn_Go; tap GameStart; call Pop6Game Btn_Go; wait 12", 1);
+    }
+
+    [Fact]
+    public void Level7_TvWithSocketAndLinesWinsAndTheKnifeLoses()
+    {
+        Win(7, "tap OpenTV; use L7Socket; drag L7TVLines; tap OpenTV; wait 4");
+        Lose(7, "use L7Knife; wait 4", 1);
+        Lose(7, "use L7Knife2; wait 4", 2);
+    }
+
+    [Fact]
+    public void Level8_StoneThenRoleEWinsAndRoleEAloneLoses()
+    {
+        Win(8, "call Level8 Btn_Go; use L8Stone; wait 4; tap RoleESuccess; wait 6");
+        Lose(8, "tap RoleEClick; wait 4", 1);
+    }
+
+    [Fact]
+    public void Level9_ThreeCoinsWinAndTheHammerLoses()
+    {
+        Win(9, "use L9Coin; tap SetL9Coin; wait 4; none; tap SetL9Coin; wait 4");
+        Lose(9, "use L9Hammer; wait 4", 2);
+        Lose(9, "tap FailClick; wait 3", 1);
+    }
+
+    [Fact]
+    public void Level10_BreadOnTheBirdWinsAndTappingTheBreadLoses()
+    {
+        Win(10, "use L10Bread; wait 4");
+        Lose(10, "tap BreadClick; wait 3", 1);
+        Lose(10, "use L10Bug2; wait 5", 2);
+        Lose(10, "tap BirdClick; wait 3");
+    }
+
+    [Fact]
+    public void Level11_SkillThenBothWiresWinAndTheTvBeforeTheCueLoses()
+    {
+        Win(11, "tap GetL11Skill1; use L11StellWire; wait 2; use L11StellWire2; wait 4");
+        Lose(11, "tap OpenTV; wait 4");
+        Lose(11, "use L11Key2; wait 4", 1);
+        // The first wire without the skill, and the second without the first done, both fail.
+        Lose(11, "use L11StellWire; wait 4", 2);
+        Lose(11, "use L11StellWire2; wait 4");
+    }
+
+    [Fact]
+    public void Level12_RecipeWithTheDogFedWinsAndWithoutTheDogLoses()
+    {
+        Win(12, "tap PhoneClick; use L12Salt; use L12Egg; use L12Tomato; drag L12DogFood; tap PotClick; wait 4");
+        // The dog scene plays before the 5.5 s failure delay ends.
+        Lose(12, "use L12Salt; use L12Egg; use L12Tomato; tap PotClick; wait 5; none; wait 1", 2);
+        // Potato spoils the recipe.
+        Lose(12, "use L12Salt; use L12Egg; use L12Tomato; use L12Potato; drag L12DogFood; tap PotClick; wait 4", 1);
+    }
+}
