@@ -20,18 +20,14 @@ namespace DG.Tweening
         /// <summary>The root tweens alive, in creation order.</summary>
         private static readonly List<Tween> s_Tweens = new List<Tween>();
 
-        /// <summary>Time.frameCount when last looked at; it only goes back when Engine.Reset
-        /// starts the player anew.</summary>
-        private static int s_LastFrame;
-
         static TweenManager()
         {
             Engine.LateFrame += Update;
+            Engine.Resetting += DropAll;
         }
 
         public static void Add(Tween t)
         {
-            CheckNewStart();
             s_Tweens.Add(t);
         }
 
@@ -42,25 +38,19 @@ namespace DG.Tweening
 
         /// <summary>A new start of the player has no tweens: those of the run before are
         /// dropped without callbacks.</summary>
-        private static void CheckNewStart()
+        private static void DropAll()
         {
-            int frame = Time.frameCount;
-            if (frame < s_LastFrame)
+            foreach (Tween t in s_Tweens)
             {
-                foreach (Tween t in s_Tweens)
-                {
-                    t.m_Active = false;
-                    t.m_Playing = false;
-                    t.m_Version++;
-                }
-                s_Tweens.Clear();
+                t.m_Active = false;
+                t.m_Playing = false;
+                t.m_Version++;
             }
-            s_LastFrame = frame;
+            s_Tweens.Clear();
         }
 
         private static void Update()
         {
-            CheckNewStart();
             // Tweens made during this update start at the next one.
             Tween[] tweens = s_Tweens.ToArray();
             foreach (Tween t in tweens)
