@@ -79,6 +79,7 @@ public class GameHost
             case "gui":
                 GUI.Click(rest);
                 Engine.Step();
+                Engine.Step();
                 return Say("clicked " + rest);
             case "show":
                 Show();
@@ -275,6 +276,19 @@ public class GameHost
         if (bag != null && bag.gameObject.activeInHierarchy)
         {
             m_Out.WriteLine("bag: " + string.Join(", ", BagItems(bag).Select(i => i.m_Info.m_ItemName + (bag.m_SelectedItem == i ? " (selected)" : string.Empty))));
+        }
+        UIRoot root = UIRoot.Instance;
+        if (root != null && root.m_FloatText.color.a > 0 && !string.IsNullOrEmpty(root.m_FloatText.text))
+        {
+            m_Out.WriteLine("float text: " + root.m_FloatText.text);
+        }
+        if (root != null && root.m_TopText.enabled)
+        {
+            m_Out.WriteLine("top text: " + root.m_TopText.text);
+        }
+        if (AdManager.Instance.m_BannerMed != null && AdManager.Instance.m_BannerMed.IsShowing)
+        {
+            m_Out.WriteLine("banner: medium rectangle shown");
         }
         m_Out.WriteLine("saved level: " + GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, "0"));
         if (Application.OpenedUrls.Count > 0)
