@@ -362,7 +362,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        private bool m_Enabled = true;
+        internal bool m_Enabled = true;
 
         public bool enabled
         {
@@ -440,9 +440,18 @@ namespace UnityEngine
                 }
                 Component component = (Component)Activator.CreateInstance(original.GetType(), true);
                 component.m_GameObject = copy;
+                if (original is Behaviour behaviour)
+                {
+                    ((Behaviour)component).m_Enabled = behaviour.m_Enabled;
+                }
                 copy.m_Components.Add(component);
                 map[original] = component;
             }
+            Transform from = source.transform;
+            Transform to = copy.transform;
+            to.m_LocalPosition = from.m_LocalPosition;
+            to.m_LocalRotation = from.m_LocalRotation;
+            to.m_LocalScale = from.m_LocalScale;
             if (parent != null)
             {
                 copy.transform.m_Parent = parent;

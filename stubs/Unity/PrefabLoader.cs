@@ -1,7 +1,8 @@
 // Stand-in for Unity's prefab assets: builds an out-of-scene template GameObject from a placeholder
 // prefab in JSON ("m_Script", serialized field values, named components, "name", "position",
 // "sizeDelta", "active", "children"; fields typed as components or GameObjects not given are filled
-// with blank children, or with a component the object or a parent already has). See README.
+// with blank children, or with a component the object or a parent already has). A string names an
+// object of the prefab, else a Text's first text or another prefab.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -242,14 +243,14 @@ namespace UnityEngine
             else if (node is JsonValue value && value.GetValue<JsonElement>().ValueKind == JsonValueKind.String)
             {
                 string text = value.GetValue<string>();
-                if (type == typeof(UI.Text))
+                if (m_Named.TryGetValue(text, out target))
+                {
+                    Add(target, type);
+                }
+                else if (type == typeof(UI.Text))
                 {
                     target = Make(name, null, owner.transform, type);
                     target.GetComponent<UI.Text>().text = text;
-                }
-                else if (m_Named.TryGetValue(text, out target))
-                {
-                    Add(target, type);
                 }
                 else if (type == typeof(GameObject) && m_Bundle.LoadAsset<GameObject>(text) is GameObject prefab)
                 {

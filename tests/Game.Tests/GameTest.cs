@@ -62,7 +62,7 @@ public abstract class GameTest : IDisposable
     protected LevelBase StartLevel(int n)
     {
         GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, n.ToString());
-        Play("call Window_Game Btn_NextPrev " + n, "call Window_Game Btn_Start");
+        Play("call Window_Game BackMain", "call Window_Game Btn_NextPrev " + (n - Game.m_LevelIndex), "call Window_Game Btn_Start");
         Assert.Equal("L" + n, Game.m_LevelNow.m_LevelName);
         return Game.m_LevelNow;
     }
