@@ -10,6 +10,11 @@ namespace GoogleMobileAds.Api
         /// </summary>
         public static bool NoFill { get; set; }
 
+        static MobileAds()
+        {
+            UnityEngine.Engine.Resetting += () => NoFill = false;
+        }
+
         public static void Initialize(string appId)
         {
         }

@@ -34,6 +34,16 @@ namespace GoogleMobileAds.Api
 
         private RewardBasedVideoAd()
         {
+            // A new start of the player begins with an unloaded video and no listeners.
+            UnityEngine.Engine.Resetting += () =>
+            {
+                m_Loaded = false;
+                OnAdLoaded = null;
+                OnAdFailedToLoad = null;
+                OnAdStarted = null;
+                OnAdRewarded = null;
+                OnAdClosed = null;
+            };
         }
 
         public void LoadAd(AdRequest request, string adUnitId)

@@ -31,6 +31,18 @@ namespace UnityEngine.Advertisements
         private static readonly List<string> m_Shown = new List<string>();
         private static bool m_Initialized;
 
+        static Advertisement()
+        {
+            // A new start of the player begins with no listeners and ads filled.
+            Engine.Resetting += () =>
+            {
+                m_Listeners.Clear();
+                m_Shown.Clear();
+                m_Initialized = false;
+                NoFill = false;
+            };
+        }
+
         /// <summary>
         /// When true, no placement is ready. Default false.
         /// </summary>

@@ -26,6 +26,12 @@ namespace UnityEngine.Purchasing
         /// </summary>
         internal static bool ApprovePurchases { get; set; }
 
+        static UnityPurchasing()
+        {
+            // A new start of the player never keeps a test's approval.
+            Engine.Resetting += () => ApprovePurchases = false;
+        }
+
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var products = new List<Product>();
