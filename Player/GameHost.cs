@@ -76,6 +76,10 @@ public class GameHost
                 Application.internetReachability = words[0] == "offline" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
                 Engine.Step();
                 return Say("the phone is " + words[0]);
+            case "nofill":
+            case "fill":
+                GoogleMobileAds.Api.MobileAds.NoFill = UnityEngine.Advertisements.Advertisement.NoFill = words[0] == "nofill";
+                return Say(words[0] == "nofill" ? "ad networks have no fill" : "ad networks fill");
             case "gui":
                 GUI.Click(rest);
                 Engine.Step();
@@ -85,7 +89,7 @@ public class GameHost
                 Show();
                 return true;
             default:
-                return Fail("unknown command: " + words[0] + " (wait, call, tap, drop, item, shake, pause, resume, offline, online, gui, show)");
+                return Fail("unknown command: " + words[0] + " (wait, call, tap, drop, item, shake, pause, resume, offline, online, nofill, fill, gui, show)");
         }
     }
 
