@@ -37,23 +37,10 @@ public class LevelTests0To12 : GameTest
         }
     }
 
-    /// <summary>
-    /// Starts level n as a player who has reached it: the save says n, the app starts on its page
-    /// and Start opens it. (GameTest.StartLevel pages past the menu's cached furthest level, 0 after
-    /// boot, so for n above 0 Start opens the more-games address instead.)
-    /// </summary>
-    private void Open(int n)
-    {
-        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, n.ToString());
-        Reboot();
-        Play("call Window_Game Btn_Start");
-        Assert.Equal("L" + n, Game.m_LevelNow.m_LevelName);
-    }
-
     /// <summary>Starts level n, plays the script and checks the win, the unlock and achievement 0.</summary>
     private void Win(int n, string script)
     {
-        Open(n);
+        StartLevel(n);
         Run(script);
         Assert.Equal(1, Result());
         Assert.Equal((n + 1).ToString(), Saved(AppConst.KeyLevelNow));
@@ -69,13 +56,12 @@ public class LevelTests0To12 : GameTest
         Play("call Window_Result Btn_Restart");
         Assert.Equal(-1, Result());
         Assert.Equal("L" + n, Game.m_LevelNow.m_LevelName);
+        string key = "L" + n + "A" + achievement;
+        Assert.True(achievement < 0 || Saved(key) != "True", key + " granted before its failure");
         Run(script);
         Assert.Equal(0, Result());
         Assert.Equal((n + 1).ToString(), Saved(AppConst.KeyLevelNow));
-        if (achievement >= 0)
-        {
-            Assert.Equal("True", Saved("L" + n + "A" + achievement));
-        }
+        Assert.True(achievement < 0 || Saved(key) == "True", key + " not granted");
     }
 
     [Fact]
@@ -108,7 +94,7 @@ public class LevelTests0To12 : GameTest
     [Fact]
     public void Level3_SwitchWithGlovesAndSocketWinsAndBareHandsLose()
     {
-        Win(3, "use L3Gloves; use L3Socket; tap OpenL3Switch; wait 4");
+        Win(3, "use L3Gloves; use L3Socket; wait 3; none; tap OpenL3Switch; wait 4");
         Lose(3, "tap OpenL3Switch; wait 5", 1);
         Lose(3, "tap SocketClick; wait 3", 2);
     }
@@ -128,7 +114,7 @@ public class LevelTests0To12 : GameTest
     {
         // Shaking the phone in room 3 drops the flour and marks hint step 7.
         Win(5, "call Window_Game Btn_LevelNextPrev 1; shake; use L5Thermometer; wait 1; "
-            + "item L5HotThermometer tap; tap SetL5HotThermometer; use L5Flour; wait 4");
+            + "item L5HotThermometer tap; tap SetL5HotThermometer; wait 3; none; use L5Flour; wait 4");
         Assert.Equal("True", Saved("L5H7"));
         Lose(5, "use L5PotRole; wait 4", 1);
         Lose(5, "use L5ThermometerFire; wait 4", 2);
@@ -145,7 +131,7 @@ public class LevelTests0To12 : GameTest
     [Fact]
     public void Level7_TvWithSocketAndLinesWinsAndTheKnifeLoses()
     {
-        Win(7, "tap OpenTV; use L7Socket; drag L7TVLines; tap OpenTV; wait 4");
+        Win(7, "use L7Socket; tap OpenTV; wait 3; none; drag L7TVLines; tap OpenTV; wait 4");
         Lose(7, "use L7Knife; wait 4", 1);
         Lose(7, "use L7Knife2; wait 4", 2);
     }
@@ -188,7 +174,7 @@ public class LevelTests0To12 : GameTest
     [Fact]
     public void Level12_RecipeWithTheDogFedWinsAndWithoutTheDogLoses()
     {
-        Win(12, "tap PhoneClick; use L12Salt; use L12Egg; use L12Tomato; drag L12DogFood; tap PotClick; wait 4");
+        Win(12, "tap PhoneClick; use L12Salt; use L12Egg; use L12Tomato; drag L12DogFood; wait 3; none; tap PotClick; wait 4");
         // The dog scene plays before the 5.5 s failure delay ends.
         Lose(12, "use L12Salt; use L12Egg; use L12Tomato; tap PotClick; wait 5; none; wait 1", 2);
         // Potato spoils the recipe.
