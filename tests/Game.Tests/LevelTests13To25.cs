@@ -84,6 +84,14 @@ public class LevelTests13To25 : GameTest
         Play("tap GetL13Cola");
         Lost(13, "2.5", 2);
         Assert.True(level.m_Vendors[1].enabled);
+
+        // With the lighter used first, the vendor does not see the cola taken.
+        Play("call Window_Result Btn_Restart");
+        Use("L13Lighter");
+        Play("tap GetL13Cola", "wait 3");
+        Assert.Equal(-1, Result());
+        Use("L13Raider1");
+        Lost(13, "3.5", 1);
     }
 
     [Fact]
@@ -98,6 +106,13 @@ public class LevelTests13To25 : GameTest
 
         Use("L14Ball");
         Lost(14, "3.5", 2);
+
+        // The dial turns once over the level's 30 s; when it comes round the level fails.
+        Play("call Window_Result Btn_Restart", "wait 15");
+        Assert.InRange(Game.m_PointerTrans.rotation.eulerAngles.z, 179f, 181f);
+        Play("wait 14.5");
+        Assert.Equal(-1, Result());
+        Lost(14, "2.5");
     }
 
     [Fact]
@@ -169,6 +184,12 @@ public class LevelTests13To25 : GameTest
 
         Play("tap MonsterClick");
         Lost(17, "3.5", 1);
+
+        Play("call Window_Result Btn_Restart");
+        Use("L17Energy");
+        Play("tap TVClick");
+        Lost(17, "3.5");
+        Assert.Equal(string.Empty, Saved("L17A2"));
     }
 
     [Fact]
@@ -193,6 +214,10 @@ public class LevelTests13To25 : GameTest
 
         Use("L19Dryer");
         Lost(19, "6.5", 2);
+
+        Play("call Window_Result Btn_Restart", "wait 30");
+        Assert.Equal(1, Game.m_LevelNow.m_RoomIndex);
+        Lost(19, "2.5");
     }
 
     [Fact]
@@ -232,6 +257,13 @@ public class LevelTests13To25 : GameTest
 
         Play("wait 6", "tap RoleEClick");
         Lost(22, "2.5", 2);
+
+        // Away from room 2 the role sits down, and the colas then end in the sit-down failure.
+        Play("call Window_Result Btn_Restart", "wait 6", "call Window_Game Btn_LevelNextPrev -1");
+        Assert.Equal(1, Game.m_LevelNow.m_RoomIndex);
+        Use("L22Cola1");
+        Use("L22Cola2");
+        Lost(22, "3.5", 1);
     }
 
     [Fact]
@@ -259,6 +291,12 @@ public class LevelTests13To25 : GameTest
         Use("L24Magnify");
         Play("wait 2", "item L24Magnify tap", "tap SetL24Magnify");
         Lost(24, "3.5", 2);
+
+        // Three day/night switches are free; the fourth lets a year pass.
+        Play("call Window_Result Btn_Restart", "tap SunClick", "wait 1.5", "tap MoonClick", "wait 1.5", "tap SunClick", "wait 1.5");
+        Assert.Equal(-1, Result());
+        Play("tap MoonClick");
+        Lost(24, "7.5", 1);
     }
 
     [Fact]
