@@ -142,6 +142,11 @@ public class GameHost
         {
             return Fail("no active object named " + name);
         }
+        string blocked = Blocker(target);
+        if (blocked != null)
+        {
+            return Fail("the tap on " + name + " is taken by " + blocked);
+        }
         Vector3 position = target.transform.position;
         Input.mousePosition = position;
         Input.SetMouseButton(0, true);
@@ -165,6 +170,11 @@ public class GameHost
         {
             return Fail("no active object named " + name);
         }
+        string blocked = Blocker(target);
+        if (blocked != null)
+        {
+            return Fail("the drop on " + name + " is taken by " + blocked);
+        }
         Vector3 position = target.transform.position;
         Input.mousePosition = position;
         Input.SetTouch(position, TouchPhase.Ended);
@@ -173,6 +183,48 @@ public class GameHost
         bool taken = Send<IPointerExitHandler>(target, h => h.OnPointerExit(data));
         Engine.Step();
         return taken ? Say("dropped on " + name) : Fail("nothing on " + name + " takes a drop");
+    }
+
+    /// <summary>
+    /// Why a pointer on the object would not reach it, as the event system's raycast decides: its
+    /// graphic is off or takes no raycasts, or a raycast target drawn over it covers the point.
+    /// </summary>
+    private static string Blocker(GameObject target)
+    {
+        Graphic graphic = target.GetComponent<Graphic>();
+        if (graphic != null && (!graphic.enabled || !graphic.raycastTarget))
+        {
+            return "nothing: it takes no taps now";
+        }
+        List<Transform> drawn = new List<Transform>();
+        foreach (GameObject go in Engine.Objects)
+        {
+            if (go.transform.parent == null && go.activeInHierarchy)
+            {
+                DrawOrder(go.transform, drawn);
+            }
+        }
+        int index = drawn.IndexOf(target.transform);
+        List<RaycastResult> hits = new List<RaycastResult>();
+        EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = target.transform.position }, hits);
+        foreach (RaycastResult hit in hits)
+        {
+            Transform t = hit.gameObject.transform;
+            if (drawn.IndexOf(t) > index && !t.IsChildOf(target.transform) && !target.transform.IsChildOf(t))
+            {
+                return t.name;
+            }
+        }
+        return null;
+    }
+
+    private static void DrawOrder(Transform t, List<Transform> into)
+    {
+        into.Add(t);
+        for (int i = 0; i < t.childCount; i++)
+        {
+            DrawOrder(t.GetChild(i), into);
+        }
     }
 
     private bool Item(string itemName, string action)

@@ -224,12 +224,30 @@ public class LevelTests13To25 : GameTest
     public void L20TheDruggedCupWinsAndDruggingWhileTheTeacherWatchesFails()
     {
         Open(20);
+        Level20 level = Level<Level20>();
+        // The drug spot takes taps only once the plain drink is served and the teacher alternates.
+        Assert.False(m_Host.Execute("tap Set20Drug"));
+        Play("tap GetL20Drug", "wait 1");
+        Use("L20Drink");
+        Play("wait 3");
+        for (int i = 0; i < 60 && !level.m_Teacher[2].enabled; i++)
+        {
+            Play("wait 0.1");
+        }
+        Play("item L20Drug tap", "tap Set20Drug", "wait 1");
         Use("L20CupWithDrug");
         Won(20, "5.5");
 
-        // The teacher starts in Normal: setting the drug now is seen at once.
-        Level20 level = Level<Level20>();
-        Use("L20Drug", "20Drug");
+        // Setting the drug while the teacher looks on is seen at once.
+        level = Level<Level20>();
+        Play("tap GetL20Drug", "wait 1");
+        Use("L20Drink");
+        Play("wait 3");
+        for (int i = 0; i < 60 && !(level.m_Cup.enabled && level.m_Teacher[0].enabled); i++)
+        {
+            Play("wait 0.05");
+        }
+        Play("item L20Drug tap", "tap Set20Drug");
         Assert.True(level.m_Teacher[4].enabled);
         Lost(20, "2.5");
     }
