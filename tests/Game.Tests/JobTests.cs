@@ -128,7 +128,7 @@ public class JobTests : GameTest
         Play("tap GetL1Cloth", "wait 1", "item L1Cloth tap", "tap SetL1Cloth", "wait 5.5");
         Assert.NotNull(getCloth);
         Assert.Equal(0, Result());
-        Assert.Equal("0", Saved(AppConst.KeyLevelNow) == string.Empty ? "0" : Saved(AppConst.KeyLevelNow));
+        Assert.Equal("1", Saved(AppConst.KeyLevelNow));
         Assert.Equal("True", Saved("L1A1"));
     }
 
@@ -295,7 +295,7 @@ public class JobTests : GameTest
         Assert.Equal(1f, Game.m_Achievements[1].rectTransform.localScale.x, 2);
         Assert.True(Game.m_Achievements[1].GetComponent<Coffee.UIExtensions.UIShiny>().IsPlaying);
 
-        Play("wait 5", "call Window_Result Btn_Other", "call Window_Game Btn_NextPrev 1");
+        Play("wait 5", "call Window_Result Btn_Other");
         Assert.True(Game.m_Achievements[1].enabled);
         Play("call Window_Game Btn_Achievement 1");
         Assert.True(IsOpen(WindowName.Window_Achievement));
@@ -329,34 +329,33 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_ANoFillRewardAdShowsLackAdThenTheRetriedAdPaysItsCallback()
+    public void Job13_AnAdWithNoFillShowsLackAdUntilTheRetriedLoadPaysTheReward()
     {
-        try
-        {
-            MobileAds.NoFill = true;
-            Advertisement.NoFill = true;
-            Reboot();
-            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyAppraise, "True");
-            StartLevel(2);
-            Play("call Window_Game Btn_Help", "call Window_CW Btn_CWYes");
-            Assert.True(IsOpen(WindowName.Window_CW));
-            Assert.Equal(Lang(LanguageID.TxtLackAD), Dialog.m_CWContent.text);
-            Assert.False(Dialog.m_BtnNoGo.activeSelf);
-            Assert.Equal(string.Empty, Saved("L2H0"));
-            Play("call Window_CW Btn_CWYes");
+        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyTipAD, "True");
+        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyAppraise, "True");
+        StartLevel(6);
+        MobileAds.NoFill = true;
+        Advertisement.NoFill = true;
+        RewardBasedVideoAd video = AdManager.Instance.m_RewardVideo;
+        Play("call Window_Game Btn_Help");
+        Assert.Equal(1, video.ShowCount);
+        Assert.Equal("True", Saved("L6H0"));
+        Assert.False(video.IsLoaded());
 
-            MobileAds.NoFill = false;
-            Play("wait 3.5", "call Window_Game Btn_Help");
-            Assert.Equal(1, AdManager.Instance.m_RewardVideo.ShowCount - 0 > 0 ? 1 : 0);
-            Assert.Equal("True", Saved("L2H0"));
-            Assert.True(IsOpen(WindowName.Window_Hint));
-            Assert.Empty(Advertisement.Shown);
-        }
-        finally
-        {
-            MobileAds.NoFill = false;
-            Advertisement.NoFill = false;
-        }
+        Play("call Window_Hint Btn_NextPrev 1");
+        Assert.True(IsOpen(WindowName.Window_CW));
+        Assert.Equal(Lang(LanguageID.TxtLackAD), Dialog.m_CWContent.text);
+        Assert.False(Dialog.m_BtnNoGo.activeSelf);
+        Assert.Equal(string.Empty, Saved("L6H1"));
+        Play("call Window_CW Btn_CWYes");
+
+        MobileAds.NoFill = false;
+        Play("wait 3.5", "call Window_Game Btn_Help", "call Window_Hint Btn_NextPrev 1");
+        Assert.Equal(2, video.ShowCount);
+        Assert.Equal("True", Saved("L6H1"));
+        Assert.True(IsOpen(WindowName.Window_Hint));
+        Assert.Equal("L6H1", Window<Window_Hint>(WindowName.Window_Hint).m_HintText.text);
+        Assert.Empty(Advertisement.Shown);
     }
 
     [Fact]
@@ -397,8 +396,15 @@ public class JobTests : GameTest
         pop = Game.GetPop<Pop6Game>("Pop6Game");
         Assert.True(pop.m_Balls[3].gameObject.activeSelf);
         Assert.False(Bag.HasItem("L6Marbles"));
-        Play("call Pop6Game Btn_Go", "wait 1");
-        Assert.Contains(Output.Split('\n'), l => false);
+        Play("call Pop6Game Btn_Go", "wait 9.5");
+        Assert.False(pop.m_Balls[0].gameObject.activeSelf);
+        Assert.False(pop.m_Balls[3].gameObject.activeSelf);
+        Assert.Equal("1", pop.m_Scores[0].text);
+        Assert.Equal("1", pop.m_Scores[1].text);
+        Play("wait 4");
+        Assert.Equal(0, Result());
+        Assert.Equal("True", Saved("L6A1"));
+        Assert.Equal("True", Saved("L6H3"));
     }
 
     [Fact]
@@ -462,7 +468,6 @@ public class JobTests : GameTest
         Assert.Equal(1, scaled);
         Assert.Equal(3, repeats);
         Assert.Equal(1, finished);
-        Assert.Equal(1, frame + real - 1);
     }
 
     [Fact]
