@@ -337,8 +337,9 @@ public class JobTests : GameTest
         MobileAds.NoFill = true;
         Advertisement.NoFill = true;
         RewardBasedVideoAd video = AdManager.Instance.m_RewardVideo;
+        int shown = video.ShowCount;
         Play("call Window_Game Btn_Help");
-        Assert.Equal(1, video.ShowCount);
+        Assert.Equal(shown + 1, video.ShowCount);
         Assert.Equal("True", Saved("L6H0"));
         Assert.False(video.IsLoaded());
 
@@ -351,7 +352,7 @@ public class JobTests : GameTest
 
         MobileAds.NoFill = false;
         Play("wait 3.5", "call Window_Game Btn_Help", "call Window_Hint Btn_NextPrev 1");
-        Assert.Equal(2, video.ShowCount);
+        Assert.Equal(shown + 2, video.ShowCount);
         Assert.Equal("True", Saved("L6H1"));
         Assert.True(IsOpen(WindowName.Window_Hint));
         Assert.Equal("L6H1", Window<Window_Hint>(WindowName.Window_Hint).m_HintText.text);
