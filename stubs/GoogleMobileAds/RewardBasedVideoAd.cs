@@ -38,6 +38,7 @@ namespace GoogleMobileAds.Api
             UnityEngine.Engine.Resetting += () =>
             {
                 m_Loaded = false;
+                ShowCount = 0;
                 OnAdLoaded = null;
                 OnAdFailedToLoad = null;
                 OnAdStarted = null;

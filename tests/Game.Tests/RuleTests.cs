@@ -111,9 +111,9 @@ public class RuleTests : GameTest
         Play("item L1Cloth tap", "item L15CardSet1 tap");
         Assert.True(pop.gameObject.activeInHierarchy);
         Assert.True(Bag.IsSelect("L15CardSet1"));
-        closeTV.m_GetItemNames = new string[0];
-        closeTV.m_DeleteItemNames = new[] { "L15CardSet1" };
-        Play("tap CloseTV");
+        // The open pop's close trigger covers the scene, so the level's code deletes it.
+        Assert.False(m_Host.Execute("tap CloseTV"));
+        Bag.DeleteItem("L15CardSet1");
         Assert.False(pop.gameObject.activeInHierarchy);
         Assert.Null(Bag.m_SelectedItem);
 
