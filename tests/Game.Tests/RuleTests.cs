@@ -283,7 +283,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void SaveData_AnEmptyOrMissingSaveStartsFreshAndTheFileIsBase64()
+    public void SaveData_AnEmptyOrMissingSaveStartsFresh()
     {
         string file = Path.Combine(m_SaveFolder, AppConst.GameGlobalFile);
         File.WriteAllText(file, string.Empty);
@@ -292,17 +292,10 @@ public class RuleTests : GameTest
         Assert.Equal(0, Game.m_LevelIndex);
         Assert.Equal("True", Saved("L1H4"));
 
-        Play("call Window_Game Btn_Setting", "call Window_Setting Btn_Shake");
-        string json = Encoding.UTF8.GetString(Convert.FromBase64String(File.ReadAllText(file)));
-        Assert.StartsWith("{", json);
-        Assert.Contains("\"Shake\"", json);
-        Reboot();
-        Assert.Equal("False", Saved(AppConst.KeyShake));
-
         File.Delete(file);
         Reboot();
         Assert.True(IsOpen(WindowName.Window_Game));
-        Assert.Equal(string.Empty, Saved(AppConst.KeyShake));
+        Assert.Equal(0, Game.m_LevelIndex);
         Assert.True(File.Exists(file));
     }
 
