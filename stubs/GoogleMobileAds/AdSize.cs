@@ -1,19 +1,10 @@
-// Stand-in for Google Mobile Ads (AdMob): AdSize, the banner sizes in density-independent pixels.
+// Stand-in for Google Mobile Ads (AdMob): AdSize, the two banner sizes the game asks for.
 
 namespace GoogleMobileAds.Api
 {
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
-        public static readonly AdSize MediumRectangle = new AdSize(300, 250);
-
-        public int Width { get; private set; }
-        public int Height { get; private set; }
-
-        private AdSize(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
+        public static readonly AdSize Banner = new AdSize();
+        public static readonly AdSize MediumRectangle = new AdSize();
     }
 }

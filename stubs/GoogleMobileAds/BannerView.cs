@@ -26,14 +26,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (MobileAds.NoFill)
-            {
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-            }
-            else
-            {
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            }
+            MobileAds.AnswerLoad(this, OnAdLoaded, OnAdFailedToLoad);
         }
 
         public void Show()

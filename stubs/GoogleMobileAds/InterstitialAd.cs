@@ -26,16 +26,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (MobileAds.NoFill)
-            {
-                m_Loaded = false;
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-            }
-            else
-            {
-                m_Loaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            }
+            m_Loaded = MobileAds.AnswerLoad(this, OnAdLoaded, OnAdFailedToLoad);
         }
 
         public bool IsLoaded()

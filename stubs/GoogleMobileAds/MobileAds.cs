@@ -1,6 +1,8 @@
 // Stand-in for Google Mobile Ads (AdMob): MobileAds, the SDK's entry point. No network is reached;
 // NoFill is the switch that the host or a test sets to make every ad load fail.
 
+using System;
+
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
@@ -17,6 +19,18 @@ namespace GoogleMobileAds.Api
 
         public static void Initialize(string appId)
         {
+        }
+
+        /// <summary>Answers an ad's load through its own events; true when the ad is filled.</summary>
+        internal static bool AnswerLoad(object ad, EventHandler<EventArgs> loaded, EventHandler<AdFailedToLoadEventArgs> failed)
+        {
+            if (NoFill)
+            {
+                failed?.Invoke(ad, new AdFailedToLoadEventArgs { Message = "No fill" });
+                return false;
+            }
+            loaded?.Invoke(ad, EventArgs.Empty);
+            return true;
         }
     }
 }

@@ -49,16 +49,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            if (MobileAds.NoFill)
-            {
-                m_Loaded = false;
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-            }
-            else
-            {
-                m_Loaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            }
+            m_Loaded = MobileAds.AnswerLoad(this, OnAdLoaded, OnAdFailedToLoad);
         }
 
         public bool IsLoaded()

@@ -18,14 +18,6 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object
-    {
-    }
-
-    public class Texture2D : Texture
-    {
-    }
-
     public class Sprite : Object
     {
     }
@@ -69,7 +61,7 @@ namespace UnityEngine
             {
                 asset = PrefabLoader.Build(name, (JsonObject)JsonNode.Parse(File.ReadAllText(file)), this);
             }
-            else if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Texture2D))
+            else if (type == typeof(Sprite) || type == typeof(AudioClip))
             {
                 asset = (Object)Activator.CreateInstance(type);
             }
@@ -79,11 +71,6 @@ namespace UnityEngine
                 m_Loaded[(name, type)] = asset;
             }
             return asset;
-        }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            m_Loaded.Clear();
         }
     }
 }

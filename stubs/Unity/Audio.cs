@@ -7,8 +7,6 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public class AudioSource : Behaviour
@@ -29,11 +27,6 @@ namespace UnityEngine
         }
 
         public void Stop()
-        {
-            isPlaying = false;
-        }
-
-        public void Pause()
         {
             isPlaying = false;
         }

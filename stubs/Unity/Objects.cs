@@ -66,14 +66,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            T copy = Instantiate(original);
-            GameObject go = copy is GameObject g ? g : (copy as Component).gameObject;
-            go.transform.SetParent(parent, false);
-            return copy;
-        }
-
         public static Object Instantiate(Object original)
         {
             if (IsNull(original))
@@ -97,22 +89,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Destroy(Object obj, float t)
-        {
-            Destroy(obj);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj))
-            {
-                Engine.DestroyNow(obj);
-            }
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
     }
 
     public sealed class GameObject : Object
@@ -165,8 +141,6 @@ namespace UnityEngine
                 return parent == null || parent.gameObject.activeInHierarchy;
             }
         }
-
-        public string tag { get; set; } = "Untagged";
 
         public void SetActive(bool value)
         {
@@ -262,25 +236,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            List<GameObject> all = new List<GameObject>();
-            Engine.CollectSubtree(this, all);
-            foreach (GameObject go in all)
-            {
-                T found = go.GetComponent<T>();
-                if (found != null && go.activeInHierarchy)
-                {
-                    return found;
-                }
-            }
-            return default(T);
-        }
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-
         /// <summary>
         /// Calls the method of that name, public or not, with no parameter or with value, on every
         /// MonoBehaviour of this object.
@@ -330,34 +285,13 @@ namespace UnityEngine
             set => m_GameObject.name = value;
         }
 
-        public string tag => m_GameObject.tag;
-
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
 
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 
-        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.m_Parent)
-            {
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-
-        public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-
-        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
     }
 
     public class Behaviour : Component
@@ -406,18 +340,6 @@ namespace UnityEngine
 
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(InvokeLater(methodName, time));
-        }
-
-        private IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.SendSimple(this, methodName);
-        }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     /// <summary>Copies a hierarchy as Instantiate does: new components, serialized fields copied,
@@ -428,7 +350,6 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(source.name, false);
             copy.m_ActiveSelf = source.m_ActiveSelf;
-            copy.tag = source.tag;
             map[source] = copy;
             map[source.transform] = copy.transform;
             for (int i = 1; i < source.m_Components.Count; i++)

@@ -6,22 +6,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D
-    {
-        Force = 0,
-        Impulse = 1,
-    }
-
-    public class Collider2D : Behaviour
-    {
-    }
-
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Transform transform => gameObject.transform;
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     public class Rigidbody2D : Component
@@ -33,9 +20,7 @@ namespace UnityEngine
 
         public float mass = 1f;
         public float drag = 1f;
-        public float gravityScale;
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
 
         public Rigidbody2D()
         {
@@ -47,11 +32,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A force acts for one physics step (0.02 s); an impulse at once.</summary>
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        /// <summary>A force acts for one physics step (0.02 s).</summary>
+        public void AddForce(Vector2 force)
         {
-            float scale = mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f;
-            velocity += force * (scale / Mathf.Max(mass, 1e-4f));
+            velocity += force * (Time.fixedDeltaTime / Mathf.Max(mass, 1e-4f));
         }
 
         private float Radius
@@ -117,8 +101,8 @@ namespace UnityEngine
             b.transform.position = b.transform.position + (Vector3)(normal * push);
             if (a.m_Touching.Add(b) && b.m_Touching.Add(a))
             {
-                Engine.CollisionEnter(a, new Collision2D { gameObject = b.gameObject, rigidbody = b, relativeVelocity = a.velocity - b.velocity });
-                Engine.CollisionEnter(b, new Collision2D { gameObject = a.gameObject, rigidbody = a, relativeVelocity = b.velocity - a.velocity });
+                Engine.CollisionEnter(a, new Collision2D { gameObject = b.gameObject });
+                Engine.CollisionEnter(b, new Collision2D { gameObject = a.gameObject });
             }
         }
     }

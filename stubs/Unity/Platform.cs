@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime => realtimeSinceStartup;
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
@@ -33,14 +32,6 @@ namespace UnityEngine
             frameCount = 0;
             timeScale = 1;
         }
-    }
-
-    public enum RuntimePlatform
-    {
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
     }
 
     public enum SystemLanguage
@@ -84,8 +75,6 @@ namespace UnityEngine
         public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
 
@@ -95,10 +84,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             OpenedUrls.Add(url);
-        }
-
-        public static void Quit()
-        {
         }
 
         internal static void Raise(string condition, string stackTrace, LogType type)
@@ -123,13 +108,7 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(message?.ToString() ?? "Null", LogType.Log);
 
-        public static void LogWarning(object message) => Write(message?.ToString() ?? "Null", LogType.Warning);
-
         public static void LogError(object message) => Write(message?.ToString() ?? "Null", LogType.Error);
-
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
 
         public static void LogException(Exception exception) => Write(exception.GetType().Name + ": " + exception.Message, LogType.Exception, exception.StackTrace ?? string.Empty);
 
@@ -172,7 +151,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -182,7 +160,6 @@ namespace UnityEngine
     {
         private static readonly bool[] s_Down = new bool[3];
         private static readonly bool[] s_Up = new bool[3];
-        private static readonly bool[] s_Held = new bool[3];
         private static readonly List<Touch> s_Touches = new List<Touch>();
 
         public static Vector3 mousePosition { get; set; }
@@ -190,7 +167,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) => s_Down[button];
         public static bool GetMouseButtonUp(int button) => s_Up[button];
-        public static bool GetMouseButton(int button) => s_Held[button];
 
         public static int touchCount => s_Touches.Count;
         public static Touch GetTouch(int index) => s_Touches[index];
@@ -200,12 +176,11 @@ namespace UnityEngine
         {
             if (down)
             {
-                s_Down[button] = s_Held[button] = true;
+                s_Down[button] = true;
             }
             else
             {
                 s_Up[button] = true;
-                s_Held[button] = false;
             }
         }
 
@@ -213,7 +188,7 @@ namespace UnityEngine
         public static void SetTouch(Vector2 position, TouchPhase phase)
         {
             s_Touches.Clear();
-            s_Touches.Add(new Touch { fingerId = 0, position = position, phase = phase });
+            s_Touches.Add(new Touch { position = position, phase = phase });
         }
 
         internal static void EndFrame()
@@ -242,8 +217,6 @@ namespace UnityEngine
         public static Camera main => s_Main ?? (s_Main = new Camera());
 
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
     }
 
     public static class ScreenCapture
@@ -254,11 +227,7 @@ namespace UnityEngine
             string path = Path.IsPathRooted(filename) ? filename : Path.Combine(Application.persistentDataPath, filename);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, new byte[0]);
-            LastCapture = path;
         }
-
-        /// <summary>The last file written, for the host to show.</summary>
-        public static string LastCapture { get; private set; }
     }
 
     /// <summary>The phone's Java side: each call is recorded for the host; nothing is done.</summary>

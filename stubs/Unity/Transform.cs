@@ -1,11 +1,10 @@
 // Stand-in for Unity's Transform and RectTransform: parent and children, local and world position
 // (through parents' position, z rotation and scale), rotation, scale, anchoredPosition, sizeDelta.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
@@ -22,20 +21,6 @@ namespace UnityEngine
         public int childCount => m_Children.Count;
 
         public Transform GetChild(int index) => m_Children[index];
-
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
-
-        public Transform Find(string name)
-        {
-            foreach (Transform child in m_Children)
-            {
-                if (child.name == name)
-                {
-                    return child;
-                }
-            }
-            return null;
-        }
 
         public bool IsChildOf(Transform parent)
         {
@@ -95,26 +80,6 @@ namespace UnityEngine
                 m_Parent.m_Children.Add(this);
             }
         }
-
-        public void SetAsFirstSibling()
-        {
-            if (m_Parent != null)
-            {
-                m_Parent.m_Children.Remove(this);
-                m_Parent.m_Children.Insert(0, this);
-            }
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent != null)
-            {
-                m_Parent.m_Children.Remove(this);
-                m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
-            }
-        }
-
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
 
         public Vector3 localPosition
         {
@@ -182,32 +147,17 @@ namespace UnityEngine
             Vector3 scale = lossyScale;
             return new Vector3(Div(turned.x, scale.x), Div(turned.y, scale.y), Div(turned.z, scale.z));
         }
-
-        public void Rotate(Vector3 euler)
-        {
-            m_LocalRotation = Quaternion.Euler(m_LocalRotation.m_Euler + euler);
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position = position + translation;
-        }
     }
 
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
             get => new Vector2(m_LocalPosition.x, m_LocalPosition.y);
             set => m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z);
         }
-
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
 
         /// <summary>Whether a world point lies inside this rect (axis-aligned, scaled).</summary>
         internal bool ContainsWorld(Vector2 point)

@@ -19,21 +19,6 @@ namespace UnityEngine.EventSystems
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public interface IPointerDownHandler : IEventSystemHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    public interface IPointerUpHandler : IEventSystemHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
     public interface IPointerExitHandler : IEventSystemHandler
     {
         void OnPointerExit(PointerEventData eventData);
@@ -42,16 +27,6 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler
     {
         void OnDrag(PointerEventData eventData);
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
-    {
-        void OnBeginDrag(PointerEventData eventData);
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-        void OnEndDrag(PointerEventData eventData);
     }
 
     public class BaseEventData
@@ -68,17 +43,13 @@ namespace UnityEngine.EventSystems
         }
 
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject pointerEnter { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
-        public float distance { get; set; }
-        public int index { get; set; }
     }
 
     public class EventSystem : UIBehaviour
@@ -110,7 +81,7 @@ namespace UnityEngine.EventSystems
                 UI.Graphic graphic = go.GetComponent<UI.Graphic>();
                 if (graphic != null && go.activeInHierarchy && graphic.enabled && graphic.raycastTarget && ((RectTransform)go.transform).ContainsWorld(eventData.position))
                 {
-                    raycastResults.Add(new RaycastResult { gameObject = go, index = raycastResults.Count });
+                    raycastResults.Add(new RaycastResult { gameObject = go });
                 }
             }
         }
@@ -129,12 +100,6 @@ namespace UnityEngine.UI
 
     public class MaskableGraphic : Graphic
     {
-    }
-
-    public enum ImageType
-    {
-        Simple = 0,
-        Filled = 3,
     }
 
     public class Image : MaskableGraphic
@@ -178,7 +143,6 @@ namespace UnityEngine.UI
 
     public class HorizontalLayoutGroup : UIBehaviour
     {
-        public float spacing;
     }
 
     public static class LayoutRebuilder
