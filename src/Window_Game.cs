@@ -410,7 +410,7 @@ public class Window_Game : WindowBase
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_uiclick);
         // No hints on the more-games page.
-        if (m_LevelIndex > m_LevelNowMax)
+        if (m_LevelIndex > m_LevelNowMax || m_LevelIndex > m_LevelMax)
         {
             return;
         }

@@ -66,6 +66,13 @@ public class JobTests : GameTest
         Play("call Window_Hint OnClose", "call Window_Game Btn_Achievement 0");
         Assert.False(IsOpen(WindowName.Window_Achievement));
         Assert.Equal(Lang(LanguageID.GameLackAchieve), UIRoot.Instance.m_FloatText.text);
+
+        // Every level won: the page after the last level shows more games, and Help opens nothing.
+        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, "26");
+        Reboot();
+        Play("call Window_Game Btn_NextPrev 1", "call Window_Game Btn_Help");
+        Assert.Equal(Lang(LanguageID.GameMoreGame), Game.m_LevelNameText.text);
+        Assert.False(IsOpen(WindowName.Window_Hint));
     }
 
     [Fact]
