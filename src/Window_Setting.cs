@@ -125,6 +125,18 @@ public class Window_Setting : WindowBase
     }
 
     /// <summary>
+    /// 切换语言
+    /// </summary>
+    public void Btn_Language()
+    {
+        SoundManager.Instance.PlayEffect(SoundName.effect_uiclick);
+
+        LanguageManager.Instance.ChangeLanguage();
+        RefreshLanguage();
+        m_WindowGame.RefreshLanguage();
+    }
+
+    /// <summary>
     /// 分享截图
     /// </summary>
     public void Btn_Share()

@@ -367,20 +367,21 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_LanguageStartsFromTheSavedOneAndChangeLanguageCyclesAndSaves()
+    public void Job15_LanguageStartsFromTheSavedOneAndTheLanguageButtonCyclesAndSaves()
     {
         Assert.Equal(1, LanguageManager.Instance.m_LanguageNow);
-        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLanguage, "6");
+        Play("call Window_Game Btn_Setting");
+        Game.m_LnaguageTexts[0].text = string.Empty;
+        for (int press = 1; press <= 7; press++)
+        {
+            Play("call Window_Setting Btn_Language");
+            Assert.Equal((press % 7 + 1).ToString(), Saved(AppConst.KeyLanguage));
+        }
+        Assert.Equal(Lang(LanguageID.GameGuide), Game.m_LnaguageTexts[0].text);
+        Play("call Window_Setting Btn_Language", "call Window_Setting Btn_Language");
         Reboot();
-        Assert.Equal(6, LanguageManager.Instance.m_LanguageNow);
+        Assert.Equal(3, LanguageManager.Instance.m_LanguageNow);
         Assert.Equal("Level 1", Game.m_LevelNameText.text);
-        LanguageManager.Instance.ChangeLanguage();
-        Assert.Equal(7, LanguageManager.Instance.m_LanguageNow);
-        Assert.Equal("7", Saved(AppConst.KeyLanguage));
-        LanguageManager.Instance.ChangeLanguage();
-        Assert.Equal(1, LanguageManager.Instance.m_LanguageNow);
-        Assert.Equal("1", Saved(AppConst.KeyLanguage));
-        Assert.Equal("Success", LanguageManager.Instance.GetLanguage("300"));
     }
 
     [Fact]
