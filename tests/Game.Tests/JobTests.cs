@@ -157,18 +157,21 @@ public class JobTests : GameTest
 
         Play("call Window_Result Btn_Share");
         Assert.True(PhoneCalled("Share"));
-        Play("call Window_Result Btn_Restart");
-        Assert.Equal(-1, Result());
-        Assert.Equal("L1", Game.m_LevelNow.m_LevelName);
-        Assert.Equal(1f, Time.timeScale);
-
-        Play("tap GetL1Cloth", "wait 1", "item L1Cloth tap", "tap SetL1Cloth", "wait 5.5");
-        Assert.Equal(0, Result());
         Play("call Window_Result Btn_GetHint");
         Assert.True(IsOpen(WindowName.Window_Hint));
         Play("call Window_Hint OnClose", "call Window_Result Btn_Next");
         Assert.Equal("L2", Game.m_LevelNow.m_LevelName);
         Assert.False(IsOpen(WindowName.Window_Result));
+
+        Play("wait 32");
+        Assert.Equal(0, Result());
+        int shown = Output.Length;
+        Play("show");
+        Assert.DoesNotContain("Next", Output.Substring(shown));
+        Play("call Window_Result Btn_Restart");
+        Assert.Equal(-1, Result());
+        Assert.Equal("L2", Game.m_LevelNow.m_LevelName);
+        Assert.Equal(1f, Time.timeScale);
 
         Play("wait 32");
         Assert.Equal(0, Result());
