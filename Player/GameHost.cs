@@ -346,6 +346,17 @@ public class GameHost
         {
             m_Out.WriteLine("banner: medium rectangle shown");
         }
+        SoundManager sound = SoundManager.Instance;
+        if (sound != null && sound.m_ASBGM != null)
+        {
+            m_Out.WriteLine(string.Format("sound: music {0} {1} at volume {2}, effects at volume {3}, looping {4}, last effect {5}, {6}",
+                Clip(sound.m_ASBGM.clip), sound.m_ASBGM.isPlaying ? "playing" : "stopped", sound.m_ASBGM.volume, sound.m_ASEffect.volume,
+                sound.m_ASEffectLoop.isPlaying ? Clip(sound.m_ASEffectLoop.clip) : "none", Clip(sound.m_ASEffect.lastOneShot), sound.m_ASBGM.mute ? "muted" : "not muted"));
+        }
+        AdManager ads = AdManager.Instance;
+        m_Out.WriteLine(string.Format("ads shown: AdMob {0} interstitial(s), {1} reward video(s); Unity Ads {2} interstitial(s), {3} reward video(s)",
+            ads.m_InterVideo == null ? 0 : ads.m_InterVideo.ShowCount, ads.m_RewardVideo == null ? 0 : ads.m_RewardVideo.ShowCount,
+            UnityEngine.Advertisements.Advertisement.Shown.Count(id => id == AppConst.UnityInterPlaceId), UnityEngine.Advertisements.Advertisement.Shown.Count(id => id == AppConst.UnityRewardPlaceId)));
         m_Out.WriteLine("saved level: " + GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, "0"));
         if (Application.OpenedUrls.Count > 0)
         {
@@ -360,6 +371,8 @@ public class GameHost
             m_Out.WriteLine("on-screen GUI: " + string.Join(" ", GUI.Drawn.Select(l => l.Split('\n')[0]).Take(12)));
         }
     }
+
+    private static string Clip(AudioClip clip) => clip == null ? "none" : clip.name;
 
     private static IEnumerable<T> Active<T>() where T : Component
     {

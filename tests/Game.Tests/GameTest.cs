@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +69,15 @@ public abstract class GameTest : IDisposable
     }
 
     protected string Output => m_Out.ToString();
+
+    /// <summary>What Player's show prints after the label ("sound", "ads shown"), or null.</summary>
+    protected string Shown(string label)
+    {
+        int start = Output.Length;
+        Play("show");
+        string line = Output.Substring(start).Split('\n').Select(l => l.TrimEnd('\r')).FirstOrDefault(l => l.StartsWith(label + ": "));
+        return line?.Substring(label.Length + 2);
+    }
 
     public void Dispose()
     {

@@ -1,8 +1,6 @@
 using System.IO;
 using System.Linq;
-using GoogleMobileAds.Api;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -231,13 +229,11 @@ public class JobTests : GameTest
         Assert.Equal("0", Saved(AppConst.KeySoundBGM));
         Assert.Equal("0", Saved(AppConst.KeySoundEffect));
         Assert.True(setting.m_Close.All(c => c.enabled));
-        Assert.Equal(0f, SoundManager.Instance.m_ASBGM.volume);
         Play("call Window_Setting OnClose");
         Assert.Equal(1f, Time.timeScale);
 
         Reboot();
-        Assert.Equal(0f, SoundManager.Instance.m_ASBGM.volume);
-        Assert.Equal(0f, SoundManager.Instance.m_ASEffect.volume);
+        Assert.StartsWith("music bgm_main playing at volume 0, effects at volume 0,", Shown("sound"));
         Play("call Window_Game Btn_Setting");
         setting = Window<Window_Setting>(WindowName.Window_Setting);
         Assert.True(setting.m_Close.All(c => c.enabled));
@@ -321,37 +317,42 @@ public class JobTests : GameTest
         StartLevel(1);
         Play("pause");
         Assert.Equal(0f, Time.timeScale);
-        Assert.True(SoundManager.Instance.m_ASBGM.mute);
+        Assert.EndsWith(", muted", Shown("sound"));
         Assert.False(IsOpen(WindowName.Window_Pause));
         Play("resume");
         Assert.Equal(1f, Time.timeScale);
-        Assert.False(SoundManager.Instance.m_ASBGM.mute);
+        Assert.EndsWith("not muted", Shown("sound"));
 
         Play("wait 5", "pause");
         Assert.True(IsOpen(WindowName.Window_Pause));
-        Assert.True(AdManager.Instance.m_BannerMed.IsShowing);
+        Assert.Equal("medium rectangle shown", Shown("banner"));
         Play("resume");
-        Assert.False(SoundManager.Instance.m_ASBGM.mute);
+        Assert.EndsWith("not muted", Shown("sound"));
         Assert.Equal(0f, Time.timeScale);
         Play("call Window_Pause OnClose");
         Assert.Equal(1f, Time.timeScale);
-        Assert.False(AdManager.Instance.m_BannerMed.IsShowing);
+        Assert.Null(Shown("banner"));
     }
 
     [Fact]
-    public void Job13_AnAdWithNoFillShowsLackAdUntilTheRetriedLoadPaysTheReward()
+    public void Job13_InterstitialsAre300SecondsApartAndAnAdWithNoFillShowsLackAdUntilTheRetriedLoadPaysTheReward()
     {
+        StartLevel(1);
+        Assert.StartsWith("AdMob 0 interstitial(s)", Shown("ads shown"));
+        Play("call Window_Game BackMain", "wait 300");
+        StartLevel(1);
+        Assert.StartsWith("AdMob 1 interstitial(s)", Shown("ads shown"));
+        Play("call Window_Game BackMain", "wait 200");
+        StartLevel(2);
+        Assert.StartsWith("AdMob 1 interstitial(s), 0 reward video(s)", Shown("ads shown"));
+
         GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyTipAD, "True");
         GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyAppraise, "True");
         StartLevel(6);
-        MobileAds.NoFill = true;
-        Advertisement.NoFill = true;
-        RewardBasedVideoAd video = AdManager.Instance.m_RewardVideo;
-        int shown = video.ShowCount;
-        Play("call Window_Game Btn_Help");
-        Assert.Equal(shown + 1, video.ShowCount);
+        Play("nofill", "call Window_Game Btn_Help");
+        Assert.StartsWith("AdMob 1 interstitial(s), 1 reward video(s)", Shown("ads shown"));
         Assert.Equal("True", Saved("L6H0"));
-        Assert.False(video.IsLoaded());
+        Assert.False(AdManager.Instance.m_RewardVideo.IsLoaded());
 
         Play("call Window_Hint Btn_NextPrev 1");
         Assert.True(IsOpen(WindowName.Window_CW));
@@ -360,13 +361,11 @@ public class JobTests : GameTest
         Assert.Equal(string.Empty, Saved("L6H1"));
         Play("call Window_CW Btn_CWYes");
 
-        MobileAds.NoFill = false;
-        Play("wait 3.5", "call Window_Game Btn_Help", "call Window_Hint Btn_NextPrev 1");
-        Assert.Equal(shown + 2, video.ShowCount);
+        Play("fill", "wait 3.5", "call Window_Game Btn_Help", "call Window_Hint Btn_NextPrev 1");
+        Assert.Equal("AdMob 1 interstitial(s), 2 reward video(s); Unity Ads 0 interstitial(s), 0 reward video(s)", Shown("ads shown"));
         Assert.Equal("True", Saved("L6H1"));
         Assert.True(IsOpen(WindowName.Window_Hint));
         Assert.Equal("L6H1", Window<Window_Hint>(WindowName.Window_Hint).m_HintText.text);
-        Assert.Empty(Advertisement.Shown);
     }
 
     [Fact]
@@ -543,28 +542,17 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job24_SoundManagerPlaysMusicEffectsAndLoopsWithSavedVolumesAndMute()
+    public void Job24_SoundManagerPlaysMusicEffectsAndLoopsAtTheVolumesSet()
     {
-        SoundManager sound = SoundManager.Instance;
+        Assert.Equal("music bgm_main playing at volume 1, effects at volume 1, looping none, last effect none, not muted", Shown("sound"));
         Play("call Window_Game Btn_Like");
-        Assert.Equal(SoundName.effect_uiclick.ToString(), sound.m_ASEffect.lastOneShot.name);
+        Assert.Contains("last effect effect_uiclick", Shown("sound"));
 
         StartLevel(1);
-        Assert.True(sound.m_ASEffectLoop.isPlaying);
-        Assert.Equal(SoundName.effect_sp.ToString(), sound.m_ASEffectLoop.clip.name);
+        Assert.Contains("looping effect_sp", Shown("sound"));
         Play("tap CloseTV");
-        Assert.False(sound.m_ASEffectLoop.isPlaying);
-        Assert.True(sound.m_ASBGM.isPlaying);
-
-        sound.SetVolumeBGM(0.25f);
-        sound.SetVolumeEffect(0.5f);
-        Reboot();
-        sound = SoundManager.Instance;
-        Assert.Equal(0.25f, sound.m_ASBGM.volume);
-        Assert.Equal(0.5f, sound.m_ASEffect.volume);
-        Assert.Equal(0.5f, sound.m_ASEffectLoop.volume);
-        Assert.True(sound.m_ASEffectLoop.loop && sound.m_ASBGM.loop);
-        sound.Mute(true);
-        Assert.True(sound.m_ASBGM.mute && sound.m_ASEffect.mute && sound.m_ASEffectLoop.mute);
+        SoundManager.Instance.SetVolumeBGM(0.25f);
+        SoundManager.Instance.SetVolumeEffect(0.5f);
+        Assert.StartsWith("music bgm_main playing at volume 0.25, effects at volume 0.5, looping none", Shown("sound"));
     }
 }

@@ -197,22 +197,6 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void AdManager_InterstitialsAreAtLeast300SecondsApart()
-    {
-        InterstitialAd inter = AdManager.Instance.m_InterVideo;
-        int shown = inter.ShowCount;
-        StartLevel(1);
-        Assert.Equal(shown, inter.ShowCount);
-        Play("call Window_Game BackMain", "wait 300");
-        StartLevel(1);
-        Assert.Equal(shown + 1, inter.ShowCount);
-        Assert.Equal(1f, Time.timeScale);
-        Play("call Window_Game BackMain", "wait 200");
-        StartLevel(2);
-        Assert.Equal(shown + 1, inter.ShowCount);
-    }
-
-    [Fact]
     public void AdManager_FailedLoadsRetryAfter3Then6Then12SecondsAndASuccessResetsTheDelay()
     {
         int paid = 0;
