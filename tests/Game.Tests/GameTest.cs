@@ -36,11 +36,19 @@ public abstract class GameTest : IDisposable
         m_Host.Boot(m_SaveFolder);
     }
 
+    protected void Save(string key, string value) => GameDataManager.SetSerializeData(AppConst.GameGlobalFile, key, value);
+
     protected string Saved(string key) => GameDataManager.GetSerializeData(AppConst.GameGlobalFile, key);
 
     protected Window_Game Game => WindowManager.Instance.GetWindow<Window_Game>(WindowName.Window_Game);
 
     protected T Window<T>(WindowName name) where T : WindowBase => WindowManager.Instance.GetWindow<T>(name);
+
+    protected Window_Bag Bag => Window<Window_Bag>(WindowName.Window_Bag);
+
+    protected Window_CW Dialog => Window<Window_CW>(WindowName.Window_CW);
+
+    protected static string Lang(LanguageID id) => LanguageManager.Instance.GetLanguage(id);
 
     protected bool IsOpen(WindowName name)
     {
@@ -62,7 +70,7 @@ public abstract class GameTest : IDisposable
     /// <summary>Opens level n from the main menu, unlocking it first in the save.</summary>
     protected LevelBase StartLevel(int n)
     {
-        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, n.ToString());
+        Save(AppConst.KeyLevelNow, n.ToString());
         Play("call Window_Game BackMain", "call Window_Game Btn_NextPrev " + (n - Game.m_LevelIndex), "call Window_Game Btn_Start");
         Assert.Equal("L" + n, Game.m_LevelNow.m_LevelName);
         return Game.m_LevelNow;

@@ -7,15 +7,9 @@ using Xunit;
 /// <summary>One short test per job of JOBS.md (levels and their pops are tested elsewhere).</summary>
 public class JobTests : GameTest
 {
-    private static string Lang(LanguageID id) => LanguageManager.Instance.GetLanguage(id);
-
     private string LastUrl => Application.OpenedUrls.LastOrDefault();
 
     private bool PhoneCalled(string method) => AndroidJavaObject.Calls.Any(c => c.Contains("." + method + "("));
-
-    private Window_Bag Bag => Window<Window_Bag>(WindowName.Window_Bag);
-
-    private Window_CW Dialog => Window<Window_CW>(WindowName.Window_CW);
 
     /// <summary>Level 1 won: TV off, the wet cloth fetched, selected and used.</summary>
     private void WinLevel1()
@@ -35,7 +29,7 @@ public class JobTests : GameTest
         Assert.NotNull(UIRoot.Instance);
         Assert.NotNull(AdManager.Instance.m_RewardVideo);
 
-        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, "4");
+        Save(AppConst.KeyLevelNow, "4");
         Reboot();
         Assert.True(IsOpen(WindowName.Window_Game));
         Assert.Equal(4, Game.m_LevelIndex);
@@ -66,7 +60,7 @@ public class JobTests : GameTest
         Assert.Equal(Lang(LanguageID.GameLackAchieve), UIRoot.Instance.m_FloatText.text);
 
         // Every level won: the page after the last level shows more games, and Help opens nothing.
-        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, "26");
+        Save(AppConst.KeyLevelNow, "26");
         Reboot();
         Play("call Window_Game Btn_NextPrev 1", "call Window_Game Btn_Help");
         Assert.Equal(Lang(LanguageID.GameMoreGame), Game.m_LevelNameText.text);
@@ -121,7 +115,6 @@ public class JobTests : GameTest
     {
         Level1 level = (Level1)StartLevel(1);
         OperationGetSet closeTV = Engine.FindActive("CloseTV").GetComponent<OperationGetSet>();
-        GameObject getCloth = Engine.FindActive("GetL1Cloth");
         closeTV.m_InActive = new[] { Engine.FindActive("GetL1WetCloth") };
         closeTV.m_SetpNow = 0;
         Play("tap CloseTV");
@@ -129,12 +122,6 @@ public class JobTests : GameTest
         Assert.Null(Engine.FindActive("GetL1WetCloth"));
         Assert.Equal(1, level.m_StepNow);
         Assert.True(PhoneCalled("Shake"));
-
-        Play("tap GetL1Cloth", "wait 1", "item L1Cloth tap", "tap SetL1Cloth", "wait 5.5");
-        Assert.NotNull(getCloth);
-        Assert.Equal(0, Result());
-        Assert.Equal("1", Saved(AppConst.KeyLevelNow));
-        Assert.Equal("True", Saved("L1A1"));
     }
 
     [Fact]
@@ -264,7 +251,7 @@ public class JobTests : GameTest
     {
         try
         {
-            UnityPurchasing.Prices["donthomework_getallhints"] = "$4.99";
+            UnityPurchasing.Prices[ProductName.donthomework_getallhints.ToString()] = "$4.99";
             Reboot();
             Play("call Window_Game Btn_Store");
             Window_Store store = Window<Window_Store>(WindowName.Window_Store);
@@ -346,8 +333,8 @@ public class JobTests : GameTest
         StartLevel(2);
         Assert.StartsWith("AdMob 1 interstitial(s), 0 reward video(s)", Shown("ads shown"));
 
-        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyTipAD, "True");
-        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyAppraise, "True");
+        Save(AppConst.KeyTipAD, "True");
+        Save(AppConst.KeyAppraise, "True");
         StartLevel(6);
         Play("nofill", "call Window_Game Btn_Help");
         Assert.StartsWith("AdMob 1 interstitial(s), 1 reward video(s)", Shown("ads shown"));

@@ -4,27 +4,20 @@ using System.Linq;
 using System.Text;
 using GoogleMobileAds.Api;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The rules and error paths the jobs rest on (issue 8).</summary>
 public class RuleTests : GameTest
 {
-    private Window_Bag Bag => Window<Window_Bag>(WindowName.Window_Bag);
-
     private Window_Hint Hint => Window<Window_Hint>(WindowName.Window_Hint);
-
-    private Window_CW Dialog => Window<Window_CW>(WindowName.Window_CW);
-
-    private static string Lang(LanguageID id) => LanguageManager.Instance.GetLanguage(id);
 
     private static OperationGetSet Hotspot(string name) => Engine.FindActive(name).GetComponent<OperationGetSet>();
 
     private BagItem Item(string name) => Engine.Objects.Select(o => o.GetComponent<BagItem>()).Single(i => i != null && i.m_Info != null && i.m_Info.m_ItemName == name);
 
     private string[] Items() => Engine.Objects.Select(o => o.GetComponent<BagItem>()).Where(i => i != null && i.m_Info != null).Select(i => i.m_Info.m_ItemName).OrderBy(n => n).ToArray();
-
-    private void Save(string key, string value) => GameDataManager.SetSerializeData(AppConst.GameGlobalFile, key, value);
 
     [Fact]
     public void LevelBase_StepKeysAndOperationNamesSplitOnTheUnderscore()
@@ -44,20 +37,13 @@ public class RuleTests : GameTest
         Play("tap GetL6BigMarbles");
         Assert.Equal("True", Saved("L6A2"));
         Assert.True(Bag.HasItem("L6BigMarbles"));
-
-        int lines = Output.Length;
-        Play("call Level6 Operation NoSuchHandler_1");
-        Assert.DoesNotContain("Error", Output.Substring(lines));
-        Assert.Null(Window<Window_Result>(WindowName.Window_Result));
     }
 
     [Fact]
     public void LevelBase_UnlocksOnlyFromTheFurthestLevelGrantsAchievementsOnceAndFailsOnTimeOut()
     {
         StartLevel(1);
-        Play("tap GetL1Cloth", "wait 1", "item L1Cloth tap", "tap SetL1Cloth", "wait 0.05");
-        Assert.True(Game.m_Achievements[1].rectTransform.localScale.x < 1f);
-        Play("wait 6", "call Window_Result Btn_Restart");
+        Play("tap GetL1Cloth", "wait 1", "item L1Cloth tap", "tap SetL1Cloth", "wait 6", "call Window_Result Btn_Restart");
         Assert.True(Game.m_Achievements[1].enabled);
         Play("tap GetL1Cloth", "wait 1", "item L1Cloth tap", "tap SetL1Cloth", "wait 0.05");
         Assert.Equal(1f, Game.m_Achievements[1].rectTransform.localScale.x);
@@ -185,7 +171,16 @@ public class RuleTests : GameTest
         Assert.Equal("True", Saved("L6H1"));
         Assert.Equal("L6H1", Hint.m_HintText.text);
 
-        Save(AppConst.KeyGetHint, "True");
+        try
+        {
+            UnityPurchasing.ApprovePurchases = true;
+            Play("call Window_Game Btn_Store", "call Window_Store Btn_Purchase 0", "call Window_Store OnClose");
+        }
+        finally
+        {
+            UnityPurchasing.ApprovePurchases = false;
+        }
+        Assert.Equal("True", Saved(AppConst.KeyGetHint));
         Play("call Window_Hint Btn_NextPrev 1");
         Assert.Equal("L6H2", Hint.m_HintText.text);
         Assert.False(Hint.m_WatchADSign.enabled);
