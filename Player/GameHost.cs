@@ -19,8 +19,6 @@ public class GameHost
         m_Out = output;
     }
 
-    public GameObject m_Scene { get; private set; }
-
     /// <summary>Starts the game on a fresh scene and runs frames until the main menu is open.</summary>
     public void Boot(string saveFolder)
     {
@@ -31,7 +29,7 @@ public class GameHost
         Application.persistentDataPath = saveFolder;
         Application.streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         Debug.Out = m_Out;
-        m_Scene = new GameObject("GameManager", typeof(LogToScreen), typeof(GameManager), typeof(ScreenShot));
+        new GameObject("GameManager", typeof(LogToScreen), typeof(GameManager), typeof(ScreenShot));
         for (int i = 0; i < 600 && WindowManager.Instance.GetWindow<Window_Game>(WindowName.Window_Game) == null; i++)
         {
             Engine.Step();
@@ -152,7 +150,7 @@ public class GameHost
         Input.SetMouseButton(0, true);
         Engine.Step();
         Input.SetMouseButton(0, false);
-        PointerEventData data = new PointerEventData(EventSystem.current) { position = position, pointerPress = target };
+        PointerEventData data = new PointerEventData(EventSystem.current) { position = position };
         if (!Send<IPointerClickHandler>(target, h => h.OnPointerClick(data)))
         {
             Engine.Step();
@@ -177,9 +175,9 @@ public class GameHost
         }
         Vector3 position = target.transform.position;
         Input.mousePosition = position;
-        Input.SetTouch(position, TouchPhase.Ended);
+        Input.SetTouch(TouchPhase.Ended);
         Input.SetMouseButton(0, false);
-        PointerEventData data = new PointerEventData(EventSystem.current) { position = position, pointerEnter = target };
+        PointerEventData data = new PointerEventData(EventSystem.current) { position = position };
         bool taken = Send<IPointerExitHandler>(target, h => h.OnPointerExit(data));
         Engine.Step();
         return taken ? Say("dropped on " + name) : Fail("nothing on " + name + " takes a drop");

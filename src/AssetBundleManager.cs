@@ -39,10 +39,6 @@ public class AssetBundleManager : MonoBehaviour
 
     public void LoadAssetBundleAsync(AssetBundleNames bundleName)
     {
-        if (m_AssetBundleDic.ContainsKey(bundleName))
-        {
-            return;
-        }
         m_LoadingCount++;
         StartCoroutine(LoadAssetBundle(bundleName));
     }

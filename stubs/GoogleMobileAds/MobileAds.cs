@@ -26,7 +26,7 @@ namespace GoogleMobileAds.Api
         {
             if (NoFill)
             {
-                failed?.Invoke(ad, new AdFailedToLoadEventArgs { Message = "No fill" });
+                failed?.Invoke(ad, new AdFailedToLoadEventArgs());
                 return false;
             }
             loaded?.Invoke(ad, EventArgs.Empty);

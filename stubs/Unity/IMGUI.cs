@@ -8,7 +8,6 @@ namespace UnityEngine
     public class GUIContent
     {
         public string text;
-        public string tooltip;
 
         public GUIContent(string text)
         {
@@ -18,7 +17,6 @@ namespace UnityEngine
         public GUIContent(string text, string tooltip)
         {
             this.text = text;
-            this.tooltip = tooltip;
         }
     }
 

@@ -21,32 +21,17 @@ namespace UnityEngine
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public float sqrMagnitude => x * x + y * y;
-        public Vector2 normalized
-        {
-            get
-            {
-                float m = magnitude;
-                return m > 1e-5f ? new Vector2(x / m, y / m) : zero;
-            }
-        }
 
         public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
         public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) => new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-        public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
-        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-
-        public override bool Equals(object other) => other is Vector2 v && this == v;
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
-        public override string ToString() => string.Format("({0:F1}, {1:F1})", x, y);
     }
 
     [Serializable]
@@ -88,16 +73,8 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
-        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-
-        public override bool Equals(object other) => other is Vector3 v && this == v;
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
-        public override string ToString() => string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
     }
 
     /// <summary>
@@ -118,11 +95,6 @@ namespace UnityEngine
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => Euler(a.m_Euler + b.m_Euler);
-        public static bool operator ==(Quaternion a, Quaternion b) => a.eulerAngles == b.eulerAngles;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-        public override bool Equals(object other) => other is Quaternion q && this == q;
-        public override int GetHashCode() => m_Euler.GetHashCode();
-        public override string ToString() => eulerAngles.ToString();
     }
 
     [Serializable]
@@ -152,11 +124,6 @@ namespace UnityEngine
         public static Color clear => new Color(0, 0, 0, 0);
 
         public static Color LerpUnclamped(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
-        public static bool operator !=(Color x, Color y) => !(x == y);
-        public override bool Equals(object other) => other is Color c && this == c;
-        public override int GetHashCode() => r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ a.GetHashCode();
-        public override string ToString() => string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
     }
 
     [Serializable]

@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
         DontRequireReceiver = 1,
     }
 
@@ -55,8 +54,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-
-        public static implicit operator bool(Object o) => !IsNull(o);
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
 
@@ -242,7 +239,6 @@ namespace UnityEngine
         /// </summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            bool received = false;
             foreach (Component c in m_Components.ToArray())
             {
                 if (c.m_Destroyed || !(c is MonoBehaviour))
@@ -254,7 +250,6 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                received = true;
                 ParameterInfo[] parameters = method.GetParameters();
                 object[] args = parameters.Length == 0 ? new object[0] : new object[] { value };
                 if (parameters.Length == 1 && value != null && !parameters[0].ParameterType.IsInstanceOfType(value))
@@ -263,10 +258,6 @@ namespace UnityEngine
                     continue;
                 }
                 Engine.Invoke(c, method, args);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError(string.Format("SendMessage {0} has no receiver!", methodName));
             }
         }
     }
@@ -288,8 +279,6 @@ namespace UnityEngine
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 
         public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
     }

@@ -36,23 +36,13 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Chinese = 6,
         English = 10,
-        French = 14,
-        German = 15,
-        Japanese = 22,
-        Korean = 23,
-        Russian = 30,
-        Spanish = 34,
         ChineseSimplified = 40,
-        ChineseTraditional = 41,
-        Unknown = 42,
     }
 
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2,
     }
 
@@ -126,11 +116,9 @@ namespace UnityEngine
     public enum ScreenOrientation
     {
         Portrait = 1,
-        PortraitUpsideDown = 2,
         LandscapeLeft = 3,
         Landscape = 3,
         LandscapeRight = 4,
-        AutoRotation = 5,
     }
 
     public static class Screen
@@ -142,16 +130,12 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
         Ended = 3,
         Canceled = 4,
     }
 
     public struct Touch
     {
-        public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -185,10 +169,10 @@ namespace UnityEngine
         }
 
         /// <summary>Host: one finger touching this frame in the given phase.</summary>
-        public static void SetTouch(Vector2 position, TouchPhase phase)
+        public static void SetTouch(TouchPhase phase)
         {
             s_Touches.Clear();
-            s_Touches.Add(new Touch { position = position, phase = phase });
+            s_Touches.Add(new Touch { phase = phase });
         }
 
         internal static void EndFrame()

@@ -43,8 +43,6 @@ namespace UnityEngine.EventSystems
         }
 
         public Vector2 position { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerEnter { get; set; }
     }
 
     public struct RaycastResult

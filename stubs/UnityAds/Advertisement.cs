@@ -10,16 +10,11 @@ namespace UnityEngine.Advertisements
     public enum ShowResult
     {
         Failed = 0,
-        Skipped = 1,
         Finished = 2
     }
 
     public interface IUnityAdsListener
     {
-        void OnUnityAdsReady(string placementId);
-
-        void OnUnityAdsDidError(string message);
-
         void OnUnityAdsDidStart(string placementId);
 
         void OnUnityAdsDidFinish(string placementId, ShowResult showResult);

@@ -7,30 +7,23 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable = 0,
-        NonConsumable = 1,
-        Subscription = 2
+        NonConsumable = 1
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable = 0,
-        NoProductsAvailable = 1,
-        AppNotKnown = 2
+        NoProductsAvailable = 1
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable = 0,
         ProductUnavailable = 1,
-        PaymentDeclined = 2,
-        Unknown = 3
+        PaymentDeclined = 2
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete = 0,
-        Pending = 1
+        Complete = 0
     }
 
     public class StandardPurchasingModule
@@ -73,7 +66,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            m_Products.Add(new ProductDefinition(id, type));
+            m_Products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -81,12 +74,10 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; private set; }
-        public ProductType type { get; private set; }
 
-        public ProductDefinition(string id, ProductType type)
+        public ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
     }
 
