@@ -10,7 +10,7 @@ public class LevelTests0To12 : GameTest
     /// <summary>
     /// Runs Player commands separated by ';'. "use X" gets item X from its Get hotspot, waits for
     /// the fly-in, selects it and taps its Set hotspot; "drag X" drags it onto the Set hotspot;
-    /// "none" checks that no result shows yet.
+    /// "refuse X" checks that X takes no tap yet; "none" checks that no result shows yet.
     /// </summary>
     private void Run(string script)
     {
@@ -25,6 +25,10 @@ public class LevelTests0To12 : GameTest
             else if (words[0] == "drag")
             {
                 Play("tap Get" + words[1], "wait 1", "item " + words[1] + " drag", "drop Set" + words[1]);
+            }
+            else if (words[0] == "refuse")
+            {
+                Assert.False(m_Host.Execute("tap " + words[1]), words[1] + " took a tap before its time");
             }
             else if (step == "none")
             {
@@ -104,7 +108,8 @@ public class LevelTests0To12 : GameTest
     {
         Win(4, "use L4GameConsole; wait 3");
         Lose(4, "wait 19; none; wait 4", 1);
-        Lose(4, "tap AchelousClick; wait 3", 2);
+        // The Achelous takes taps only once the key has moved (1 s).
+        Lose(4, "refuse AchelousClick; use L4Key1; wait 0.5; refuse AchelousClick; wait 0.6; tap AchelousClick; wait 3", 2);
         // Locking the door stops its 20 s timer; then the 30 s dial runs out.
         Lose(4, "tap LockL4Door; wait 29; none; wait 3");
     }
@@ -112,8 +117,8 @@ public class LevelTests0To12 : GameTest
     [Fact]
     public void Level5_ShakenFlourAndHotThermometerWinAndThePotLoses()
     {
-        // Shaking the phone in room 3 drops the flour and marks hint step 7.
-        Win(5, "call Window_Game Btn_LevelNextPrev 1; shake; use L5Thermometer; wait 1; "
+        // Shaking the phone in room 3 drops the flour, which only then can be taken, and marks hint step 7.
+        Win(5, "refuse GetL5Flour; call Window_Game Btn_LevelNextPrev 1; shake; use L5Thermometer; wait 1; "
             + "item L5HotThermometer tap; tap SetL5HotThermometer; wait 3; none; use L5Flour; wait 4");
         Assert.Equal("True", Saved("L5H7"));
         Lose(5, "use L5PotRole; wait 4", 1);
@@ -139,7 +144,9 @@ public class LevelTests0To12 : GameTest
     [Fact]
     public void Level8_StoneThenRoleEWinsAndRoleEAloneLoses()
     {
-        Win(8, "call Level8 Btn_Go; use L8Stone; wait 4; tap RoleESuccess; wait 6");
+        // Roles B and C arrive with Go; role E can be sent only once the stone scene shows it at 4 s.
+        Win(8, "refuse RoleESuccess; refuse RoleBCClick; call Level8 Btn_Go; tap RoleBCClick; use L8Stone; wait 3.5; "
+            + "refuse RoleESuccess; wait 0.6; tap RoleESuccess; wait 6");
         Lose(8, "tap RoleEClick; wait 4", 1);
     }
 

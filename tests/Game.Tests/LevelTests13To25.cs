@@ -256,7 +256,11 @@ public class LevelTests13To25 : GameTest
     public void L21TheJumpWinsAndTheTreeFails()
     {
         Open(21);
-        Play("tap JumpClick");
+        // The jump takes taps only once the axe has been used after the salt.
+        Assert.False(m_Host.Execute("tap JumpClick"));
+        Use("L21Salt");
+        Use("L21Axe");
+        Play("wait 0.5", "tap JumpClick");
         Won(21, "13.5");
 
         Play("tap TreeClick1");
