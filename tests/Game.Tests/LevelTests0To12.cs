@@ -181,10 +181,12 @@ public class LevelTests0To12 : GameTest
     [Fact]
     public void Level12_RecipeWithTheDogFedWinsAndWithoutTheDogLoses()
     {
-        Win(12, "tap PhoneClick; use L12Salt; use L12Egg; use L12Tomato; drag L12DogFood; wait 3; none; tap PotClick; wait 4");
+        // The salt can be taken only once shaking the phone in room 3 has dropped it.
+        string salt = "call Window_Game Btn_LevelNextPrev 1; shake; use L12Salt";
+        Win(12, "tap PhoneClick; refuse GetL12Salt; " + salt + "; use L12Egg; use L12Tomato; drag L12DogFood; wait 3; none; tap PotClick; wait 4");
         // The dog scene plays before the 5.5 s failure delay ends.
-        Lose(12, "use L12Salt; use L12Egg; use L12Tomato; tap PotClick; wait 5; none; wait 1", 2);
+        Lose(12, salt + "; use L12Egg; use L12Tomato; tap PotClick; wait 5; none; wait 1", 2);
         // Potato spoils the recipe.
-        Lose(12, "use L12Salt; use L12Egg; use L12Tomato; use L12Potato; drag L12DogFood; tap PotClick; wait 4", 1);
+        Lose(12, salt + "; use L12Egg; use L12Tomato; use L12Potato; drag L12DogFood; tap PotClick; wait 4", 1);
     }
 }

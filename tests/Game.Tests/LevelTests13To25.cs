@@ -178,6 +178,9 @@ public class LevelTests13To25 : GameTest
     {
         Open(17);
         Use("L17Energy");
+        // The salt can be taken only once shaking the phone in room 3 has dropped it.
+        Assert.False(m_Host.Execute("tap GetL17Salt"));
+        Play("call Window_Game Btn_LevelNextPrev 1", "shake");
         Use("L17Salt");
         Play("tap TVClick");
         Won(17, "3.5");
@@ -271,6 +274,8 @@ public class LevelTests13To25 : GameTest
     public void L22BothColasWinAfterTheIntroAndTheRoleFails()
     {
         Open(22);
+        // Role E takes taps only once the intro has shown it.
+        Assert.False(m_Host.Execute("tap RoleEClick"));
         Play("wait 6");
         Use("L22Cola1");
         Assert.Equal(-1, Result());
