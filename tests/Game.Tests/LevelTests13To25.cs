@@ -309,11 +309,17 @@ public class LevelTests13To25 : GameTest
     [Fact]
     public void L24MagnifyByDayAndByNightWinsAndTwiceByNightFails()
     {
+        // The magnifier can be taken only once the mail, opened from the bag, has been read and
+        // closed again.
+        string[] readMail = { "tap GetL24Mail", "wait 1", "item L24Mail tap", "item L24Mail tap" };
         Open(24);
+        Assert.False(m_Host.Execute("tap GetL24Magnify"));
+        Play(readMail);
         Use("L24Magnify");
         Play("wait 2", "tap SunClick", "wait 1.5", "item L24Magnify tap", "tap SetL24Magnify");
         Won(24, "6.5");
 
+        Play(readMail);
         Play("tap SunClick", "wait 1.5");
         Use("L24Magnify");
         Play("wait 2", "item L24Magnify tap", "tap SetL24Magnify");
@@ -330,12 +336,13 @@ public class LevelTests13To25 : GameTest
     public void L24MailClosingTheMailMovesTheLevelOn()
     {
         Open(24);
-        Play("call Level24 Btn_OpenPop L24Mail");
+        Play("tap GetL24Mail", "wait 1", "item L24Mail tap");
         Assert.True(PopOpen("L24Mail"));
         Assert.Equal(string.Empty, Saved("L24H1"));
         Play("call Window_Game Btn_ClosePop");
         Assert.False(PopOpen("L24Mail"));
         Assert.Equal("True", Saved("L24H1"));
+        Assert.False(Window<Window_Bag>(WindowName.Window_Bag).HasItem("L24Mail"));
         Assert.True(Level<Level24>().m_RoleA[1].enabled);
         Play("wait 3.5");
         Assert.False(Level<Level24>().m_RoleA[1].enabled);
