@@ -121,9 +121,12 @@ public class LevelTests13To25 : GameTest
         Open(15);
         Window_Bag bag = Window<Window_Bag>(WindowName.Window_Bag);
         Assert.True(bag.HasItem("L15Coin"));
-        Use("L15Card1");
-        Use("L15Card2");
-        Play("wait 1");
+        // The cards are set in the card-set pop, which opens from the bag; setting both closes it.
+        Play("tap GetL15Card1", "tap GetL15Card2", "tap GetL15CardSet1", "wait 1");
+        Assert.False(m_Host.Execute("tap SetL15Card1"));
+        Play("item L15CardSet1 tap", "item L15Card1 tap", "tap SetL15Card1", "item L15Card2 tap", "tap SetL15Card2", "wait 1");
+        Assert.False(PopOpen("L15CardSet1"));
+        Assert.False(bag.HasItem("L15CardSet1"));
         Assert.True(bag.HasItem("L15CardSet2"));
         Assert.Equal("True", Saved("L15H6"));
         Play("item L15CardSet2 tap", "tap SetL15CardSet2");
