@@ -121,9 +121,12 @@ public class LevelTests13To25 : GameTest
         Open(15);
         Window_Bag bag = Window<Window_Bag>(WindowName.Window_Bag);
         Assert.True(bag.HasItem("L15Coin"));
-        Use("L15Card1");
-        Use("L15Card2");
-        Play("wait 1");
+        // The cards are set in the card-set pop, which opens from the bag; setting both closes it.
+        Play("tap GetL15Card1", "tap GetL15Card2", "tap GetL15CardSet1", "wait 1");
+        Assert.False(m_Host.Execute("tap SetL15Card1"));
+        Play("item L15CardSet1 tap", "item L15Card1 tap", "tap SetL15Card1", "item L15Card2 tap", "tap SetL15Card2", "wait 1");
+        Assert.False(PopOpen("L15CardSet1"));
+        Assert.False(bag.HasItem("L15CardSet1"));
         Assert.True(bag.HasItem("L15CardSet2"));
         Assert.Equal("True", Saved("L15H6"));
         Play("item L15CardSet2 tap", "tap SetL15CardSet2");
@@ -178,6 +181,9 @@ public class LevelTests13To25 : GameTest
     {
         Open(17);
         Use("L17Energy");
+        // The salt can be taken only once shaking the phone in room 3 has dropped it.
+        Assert.False(m_Host.Execute("tap GetL17Salt"));
+        Play("call Window_Game Btn_LevelNextPrev 1", "shake");
         Use("L17Salt");
         Play("tap TVClick");
         Won(17, "3.5");
@@ -256,7 +262,11 @@ public class LevelTests13To25 : GameTest
     public void L21TheJumpWinsAndTheTreeFails()
     {
         Open(21);
-        Play("tap JumpClick");
+        // The jump takes taps only once the axe has been used after the salt.
+        Assert.False(m_Host.Execute("tap JumpClick"));
+        Use("L21Salt");
+        Use("L21Axe");
+        Play("wait 0.5", "tap JumpClick");
         Won(21, "13.5");
 
         Play("tap TreeClick1");
@@ -267,6 +277,8 @@ public class LevelTests13To25 : GameTest
     public void L22BothColasWinAfterTheIntroAndTheRoleFails()
     {
         Open(22);
+        // Role E takes taps only once the intro has shown it.
+        Assert.False(m_Host.Execute("tap RoleEClick"));
         Play("wait 6");
         Use("L22Cola1");
         Assert.Equal(-1, Result());
@@ -300,11 +312,17 @@ public class LevelTests13To25 : GameTest
     [Fact]
     public void L24MagnifyByDayAndByNightWinsAndTwiceByNightFails()
     {
+        // The magnifier can be taken only once the mail, opened from the bag, has been read and
+        // closed again.
+        string[] readMail = { "tap GetL24Mail", "wait 1", "item L24Mail tap", "item L24Mail tap" };
         Open(24);
+        Assert.False(m_Host.Execute("tap GetL24Magnify"));
+        Play(readMail);
         Use("L24Magnify");
         Play("wait 2", "tap SunClick", "wait 1.5", "item L24Magnify tap", "tap SetL24Magnify");
         Won(24, "6.5");
 
+        Play(readMail);
         Play("tap SunClick", "wait 1.5");
         Use("L24Magnify");
         Play("wait 2", "item L24Magnify tap", "tap SetL24Magnify");
@@ -321,12 +339,13 @@ public class LevelTests13To25 : GameTest
     public void L24MailClosingTheMailMovesTheLevelOn()
     {
         Open(24);
-        Play("call Level24 Btn_OpenPop L24Mail");
+        Play("tap GetL24Mail", "wait 1", "item L24Mail tap");
         Assert.True(PopOpen("L24Mail"));
         Assert.Equal(string.Empty, Saved("L24H1"));
         Play("call Window_Game Btn_ClosePop");
         Assert.False(PopOpen("L24Mail"));
         Assert.Equal("True", Saved("L24H1"));
+        Assert.False(Window<Window_Bag>(WindowName.Window_Bag).HasItem("L24Mail"));
         Assert.True(Level<Level24>().m_RoleA[1].enabled);
         Play("wait 3.5");
         Assert.False(Level<Level24>().m_RoleA[1].enabled);
