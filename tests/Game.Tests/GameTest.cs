@@ -76,6 +76,74 @@ public abstract class GameTest : IDisposable
         return Game.m_LevelNow;
     }
 
+    /// <summary>
+    /// Runs Player commands separated by ';'. "use X" gets item X from its Get hotspot, waits for
+    /// the fly-in, selects it and taps its Set hotspot; "drag X" drags it onto the Set hotspot;
+    /// "refuse X" checks that a tap on X is refused now; "none" checks that no result shows yet.
+    /// </summary>
+    protected void Run(string script)
+    {
+        foreach (string part in script.Split(';'))
+        {
+            string step = part.Trim();
+            string[] words = step.Split(' ');
+            if (words[0] == "use")
+            {
+                Play("tap Get" + words[1], "wait 1", "item " + words[1] + " tap", "tap Set" + words[1]);
+            }
+            else if (words[0] == "drag")
+            {
+                Play("tap Get" + words[1], "wait 1", "item " + words[1] + " drag", "drop Set" + words[1]);
+            }
+            else if (words[0] == "refuse")
+            {
+                Assert.False(m_Host.Execute("tap " + words[1]), "tap " + words[1] + " was taken:\n" + Output);
+            }
+            else if (step == "none")
+            {
+                Assert.Equal(-1, Result());
+            }
+            else
+            {
+                Play(step);
+            }
+        }
+    }
+
+    /// <summary>Success shows, the next level is unlocked, achievement 0 granted, Next only below the last level.</summary>
+    protected void Won(int n)
+    {
+        Assert.True(Result() == 1, "no success result:\n" + Output);
+        Assert.Equal((n + 1).ToString(), Saved(AppConst.KeyLevelNow));
+        Assert.Equal("True", Saved("L" + n + "A0"));
+        Assert.Equal(n < 25, Window<Window_Result>(WindowName.Window_Result).m_NextGo.activeSelf);
+    }
+
+    /// <summary>Starts level n from the menu, plays the script and checks the win.</summary>
+    protected void Win(int n, string script)
+    {
+        StartLevel(n);
+        Run(script);
+        Won(n);
+    }
+
+    /// <summary>
+    /// Restarts the level from the result window, plays the script and checks the loss, that
+    /// LevelNow stayed where the win left it and, when given, the failure's achievement.
+    /// </summary>
+    protected void Lose(int n, string script, int achievement = -1)
+    {
+        Play("call Window_Result Btn_Restart");
+        Assert.Equal(-1, Result());
+        Assert.Equal("L" + n, Game.m_LevelNow.m_LevelName);
+        string key = "L" + n + "A" + achievement;
+        Assert.True(achievement < 0 || Saved(key) != "True", key + " granted before its failure");
+        Run(script);
+        Assert.True(Result() == 0, "no failure result:\n" + Output);
+        Assert.Equal((n + 1).ToString(), Saved(AppConst.KeyLevelNow));
+        Assert.True(achievement < 0 || Saved(key) == "True", key + " not granted");
+    }
+
     protected string Output => m_Out.ToString();
 
     /// <summary>What Player's show prints after the label ("sound", "ads shown"), or null.</summary>

@@ -373,6 +373,7 @@ public class JobTests : GameTest
         Assert.Equal("Level 1", Game.m_LevelNameText.text);
     }
 
+    /// <summary>Also job 3's test of L6: the big marble's win unlocks L7, the normal marble's loss grants A1.</summary>
     [Fact]
     public void Job17_TheBigMarbleWinsAndTheNormalMarblePlaysOutWithCollisions()
     {

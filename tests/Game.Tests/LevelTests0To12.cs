@@ -3,71 +3,11 @@ using Xunit;
 /// <summary>
 /// JOBS.md job 3 for levels L0-L12: each level is started from the menu and won through its
 /// hotspots, items and buttons (success shown, next level unlocked, achievement 0 granted), then
-/// restarted from the result window and lost (failure shown, LevelNow unchanged).
+/// restarted from the result window and lost (failure shown, LevelNow unchanged). L6 is played by
+/// the marble game's test (job 17) in JobTests.
 /// </summary>
 public class LevelTests0To12 : GameTest
 {
-    /// <summary>
-    /// Runs Player commands separated by ';'. "use X" gets item X from its Get hotspot, waits for
-    /// the fly-in, selects it and taps its Set hotspot; "drag X" drags it onto the Set hotspot;
-    /// "refuse X" checks that X takes no tap yet; "none" checks that no result shows yet.
-    /// </summary>
-    private void Run(string script)
-    {
-        foreach (string part in script.Split(';'))
-        {
-            string step = part.Trim();
-            string[] words = step.Split(' ');
-            if (words[0] == "use")
-            {
-                Play("tap Get" + words[1], "wait 1", "item " + words[1] + " tap", "tap Set" + words[1]);
-            }
-            else if (words[0] == "drag")
-            {
-                Play("tap Get" + words[1], "wait 1", "item " + words[1] + " drag", "drop Set" + words[1]);
-            }
-            else if (words[0] == "refuse")
-            {
-                Assert.False(m_Host.Execute("tap " + words[1]), words[1] + " took a tap before its time");
-            }
-            else if (step == "none")
-            {
-                Assert.Equal(-1, Result());
-            }
-            else
-            {
-                Play(step);
-            }
-        }
-    }
-
-    /// <summary>Starts level n, plays the script and checks the win, the unlock and achievement 0.</summary>
-    private void Win(int n, string script)
-    {
-        StartLevel(n);
-        Run(script);
-        Assert.Equal(1, Result());
-        Assert.Equal((n + 1).ToString(), Saved(AppConst.KeyLevelNow));
-        Assert.Equal("True", Saved("L" + n + "A0"));
-    }
-
-    /// <summary>
-    /// Restarts the level from the result window, plays the script and checks the loss, that
-    /// LevelNow stayed and, when given, the failure's achievement.
-    /// </summary>
-    private void Lose(int n, string script, int achievement = -1)
-    {
-        Play("call Window_Result Btn_Restart");
-        Assert.Equal(-1, Result());
-        Assert.Equal("L" + n, Game.m_LevelNow.m_LevelName);
-        string key = "L" + n + "A" + achievement;
-        Assert.True(achievement < 0 || Saved(key) != "True", key + " granted before its failure");
-        Run(script);
-        Assert.Equal(0, Result());
-        Assert.Equal((n + 1).ToString(), Saved(AppConst.KeyLevelNow));
-        Assert.True(achievement < 0 || Saved(key) == "True", key + " not granted");
-    }
-
     [Fact]
     public void Level0_TvOpenedAfterTheCueWinsAndBeforeItLoses()
     {
@@ -123,14 +63,6 @@ public class LevelTests0To12 : GameTest
         Assert.Equal("True", Saved("L5H7"));
         Lose(5, "use L5PotRole; wait 4", 1);
         Lose(5, "use L5ThermometerFire; wait 4", 2);
-    }
-
-    [Fact]
-    public void Level6_BigMarbleWinsAndTheNormalMarbleLoses()
-    {
-        Win(6, "call Level6 Btn_Go; tap GetL6BigMarbles; wait 1; tap GameStart; call Pop6Game Btn_Go; wait 8");
-        Assert.Equal("True", Saved("L6A2"));
-        Lose(6, "call Level6 Btn_Go; tap GameStart; call Pop6Game Btn_Go; wait 12", 1);
     }
 
     [Fact]
