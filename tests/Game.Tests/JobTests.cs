@@ -59,11 +59,16 @@ public class JobTests : GameTest
         Assert.False(IsOpen(WindowName.Window_Achievement));
         Assert.Equal(Lang(LanguageID.GameLackAchieve), UIRoot.Instance.m_FloatText.text);
 
-        // Every level won: the page after the last level shows more games, and Help opens nothing.
+        // Every level won: the menu opens on the last level, the page after it shows more games,
+        // and Help there opens nothing.
         Save(AppConst.KeyLevelNow, "26");
         Reboot();
+        Assert.Equal(25, Game.m_LevelIndex);
+        Assert.Equal("Level 26", Game.m_LevelNameText.text);
+        Assert.True(Game.m_NextPrevs[0].enabled);
         Play("call Window_Game Btn_NextPrev 1", "call Window_Game Btn_Help");
-        Assert.Equal(Lang(LanguageID.GameMoreGame), Game.m_LevelNameText.text);
+        Assert.False(Game.m_NextPrevs[0].enabled);
+        Assert.Equal(Lang(LanguageID.GameMoreGame).Replace("\\n", "\n"), Game.m_LevelNameText.text);
         Assert.False(IsOpen(WindowName.Window_Hint));
     }
 

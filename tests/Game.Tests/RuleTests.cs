@@ -340,14 +340,5 @@ public class RuleTests : GameTest
         Assert.Null(Game.m_LevelNow);
         Assert.False(IsOpen(WindowName.Window_Hint));
         Assert.False(IsOpen(WindowName.Window_CW));
-
-        Save(AppConst.KeyLevelNow, "26");
-        Reboot();
-        Assert.Equal(25, Game.m_LevelIndex);
-        Assert.Equal("Level 26", Game.m_LevelNameText.text);
-        Assert.True(Game.m_NextPrevs[0].enabled);
-        Play("call Window_Game Btn_NextPrev 1");
-        Assert.False(Game.m_NextPrevs[0].enabled);
-        Assert.Equal(Lang(LanguageID.GameMoreGame).Replace("\\n", "\n"), Game.m_LevelNameText.text);
     }
 }
