@@ -48,6 +48,8 @@ public abstract class GameTest : IDisposable
 
     protected Window_CW Dialog => Window<Window_CW>(WindowName.Window_CW);
 
+    protected static string LastUrl => Application.OpenedUrls.LastOrDefault();
+
     protected static string Lang(LanguageID id) => LanguageManager.Instance.GetLanguage(id);
 
     protected bool IsOpen(WindowName name)

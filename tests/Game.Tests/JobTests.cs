@@ -7,8 +7,6 @@ using Xunit;
 /// <summary>One short test per job of JOBS.md (levels and their pops are tested elsewhere).</summary>
 public class JobTests : GameTest
 {
-    private string LastUrl => Application.OpenedUrls.LastOrDefault();
-
     private bool PhoneCalled(string method) => AndroidJavaObject.Calls.Any(c => c.Contains("." + method + "("));
 
     /// <summary>Level 1 won: TV off, the wet cloth fetched, selected and used.</summary>

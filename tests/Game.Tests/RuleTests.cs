@@ -157,7 +157,7 @@ public class RuleTests : GameTest
         Assert.Equal(1f, Time.timeScale);
 
         Play("call Window_Game Btn_Help", "call Window_CW Btn_CWYes");
-        Assert.Equal(AppConst.LikeUrl, Application.OpenedUrls.Last());
+        Assert.Equal(AppConst.LikeUrl, LastUrl);
         Assert.Equal("True", Saved(AppConst.KeyAppraise));
         Assert.Equal(string.Empty, Saved("L6H0"));
         Play("wait 1.1");
@@ -336,7 +336,7 @@ public class RuleTests : GameTest
         Assert.True(Game.m_NextPrevs[1].enabled);
         Assert.Equal(Lang(LanguageID.GameMoreGame).Replace("\\n", "\n"), Game.m_LevelNameText.text);
         Play("call Window_Game Btn_Start", "call Window_Game Btn_Help");
-        Assert.Equal(AppConst.MoreGameUrl, Application.OpenedUrls.Last());
+        Assert.Equal(AppConst.MoreGameUrl, LastUrl);
         Assert.Null(Game.m_LevelNow);
         Assert.False(IsOpen(WindowName.Window_Hint));
         Assert.False(IsOpen(WindowName.Window_CW));
