@@ -136,14 +136,10 @@ public class GameHost
     /// <summary>A pointer click on the object: press, release, and the click goes to it.</summary>
     private bool Tap(GameObject target, string name)
     {
-        if (target == null)
+        string refused = Refused(target, name, "tap");
+        if (refused != null)
         {
-            return Fail("no active object named " + name);
-        }
-        string blocked = Blocker(target);
-        if (blocked != null)
-        {
-            return Fail("the tap on " + name + " is taken by " + blocked);
+            return Fail(refused);
         }
         Vector3 position = target.transform.position;
         Input.mousePosition = position;
@@ -164,14 +160,10 @@ public class GameHost
     private bool Drop(string name)
     {
         GameObject target = Engine.FindActive(name);
-        if (target == null)
+        string refused = Refused(target, name, "drop");
+        if (refused != null)
         {
-            return Fail("no active object named " + name);
-        }
-        string blocked = Blocker(target);
-        if (blocked != null)
-        {
-            return Fail("the drop on " + name + " is taken by " + blocked);
+            return Fail(refused);
         }
         Vector3 position = target.transform.position;
         Input.mousePosition = position;
@@ -181,6 +173,17 @@ public class GameHost
         bool taken = Send<IPointerExitHandler>(target, h => h.OnPointerExit(data));
         Engine.Step();
         return taken ? Say("dropped on " + name) : Fail("nothing on " + name + " takes a drop");
+    }
+
+    /// <summary>Why a tap or drop on the object cannot be made, or null when it can.</summary>
+    private static string Refused(GameObject target, string name, string action)
+    {
+        if (target == null)
+        {
+            return "no active object named " + name;
+        }
+        string blocked = Blocker(target);
+        return blocked == null ? null : "the " + action + " on " + name + " is taken by " + blocked;
     }
 
     /// <summary>
@@ -345,16 +348,13 @@ public class GameHost
             m_Out.WriteLine("banner: medium rectangle shown");
         }
         SoundManager sound = SoundManager.Instance;
-        if (sound != null && sound.m_ASBGM != null)
-        {
-            m_Out.WriteLine(string.Format("sound: music {0} {1} at volume {2}, effects at volume {3}, looping {4}, last effect {5}, {6}",
-                Clip(sound.m_ASBGM.clip), sound.m_ASBGM.isPlaying ? "playing" : "stopped", sound.m_ASBGM.volume, sound.m_ASEffect.volume,
-                sound.m_ASEffectLoop.isPlaying ? Clip(sound.m_ASEffectLoop.clip) : "none", Clip(sound.m_ASEffect.lastOneShot), sound.m_ASBGM.mute ? "muted" : "not muted"));
-        }
-        AdManager ads = AdManager.Instance;
+        m_Out.WriteLine(string.Format("sound: music {0} {1} at volume {2}, effects at volume {3}, looping {4}, last effect {5}, {6}",
+            Clip(sound.m_ASBGM.clip), sound.m_ASBGM.isPlaying ? "playing" : "stopped", sound.m_ASBGM.volume, sound.m_ASEffect.volume,
+            sound.m_ASEffectLoop.isPlaying ? Clip(sound.m_ASEffectLoop.clip) : "none", Clip(sound.m_ASEffect.lastOneShot), sound.m_ASBGM.mute ? "muted" : "not muted"));
+        IReadOnlyList<string> unityAds = UnityEngine.Advertisements.Advertisement.Shown;
         m_Out.WriteLine(string.Format("ads shown: AdMob {0} interstitial(s), {1} reward video(s); Unity Ads {2} interstitial(s), {3} reward video(s)",
-            ads.m_InterVideo == null ? 0 : ads.m_InterVideo.ShowCount, ads.m_RewardVideo == null ? 0 : ads.m_RewardVideo.ShowCount,
-            UnityEngine.Advertisements.Advertisement.Shown.Count(id => id == AppConst.UnityInterPlaceId), UnityEngine.Advertisements.Advertisement.Shown.Count(id => id == AppConst.UnityRewardPlaceId)));
+            AdManager.Instance.m_InterVideo.ShowCount, AdManager.Instance.m_RewardVideo.ShowCount,
+            unityAds.Count(id => id == AppConst.UnityInterPlaceId), unityAds.Count(id => id == AppConst.UnityRewardPlaceId)));
         m_Out.WriteLine("saved level: " + GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyLevelNow, "0"));
         if (Application.OpenedUrls.Count > 0)
         {

@@ -220,10 +220,7 @@ namespace DG.Tweening
             {
                 return;
             }
-            m_Version++;
-            RewindValues();
-            m_Position = includeDelay ? 0 : m_Delay;
-            m_Complete = false;
+            DoRewind(includeDelay);
             m_Playing = true;
             m_EverPlayed = true;
             Fire(m_OnPlay);
