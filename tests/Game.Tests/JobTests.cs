@@ -107,7 +107,7 @@ public class JobTests : GameTest
         Assert.False(item.gameObject.activeSelf);
         Play("drop SetL1WetCloth");
         Assert.False(Bag.m_IsDragItemNow);
-        Assert.True(item.gameObject.activeSelf);
+        Assert.False(Bag.HasItem("L1WetCloth"));
         Play("wait 4");
         Assert.Equal(1, Result());
         Assert.Equal("2", Saved(AppConst.KeyLevelNow));
@@ -117,14 +117,17 @@ public class JobTests : GameTest
     public void Job06_AHotspotAppliesItsChangesAndSendsItsOperation()
     {
         Level1 level = (Level1)StartLevel(1);
-        OperationGetSet closeTV = Engine.FindActive("CloseTV").GetComponent<OperationGetSet>();
-        closeTV.m_InActive = new[] { Engine.FindActive("GetL1WetCloth") };
-        closeTV.m_SetpNow = 0;
+        Engine.FindActive("CloseTV").GetComponent<OperationGetSet>().m_SetpNow = 0;
         Play("tap CloseTV");
         Assert.False(level.m_TVOpen.enabled);
-        Assert.Null(Engine.FindActive("GetL1WetCloth"));
         Assert.Equal(1, level.m_StepNow);
         Assert.True(PhoneCalled("Shake"));
+
+        // A thing taken leaves the scene; a used item leaves the bag and the selection.
+        Run("tap GetL1WetCloth; wait 1; refuse GetL1WetCloth; item L1WetCloth tap; tap SetL1WetCloth");
+        Assert.False(Bag.HasItem("L1WetCloth"));
+        Assert.Null(Bag.m_SelectedItem);
+        Assert.Equal(string.Empty, Bag.m_BagText.text);
     }
 
     [Fact]

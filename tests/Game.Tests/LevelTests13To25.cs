@@ -139,8 +139,9 @@ public class LevelTests13To25 : GameTest
     [Fact]
     public void L21TheJumpWinsAndTheTreeFails()
     {
-        // The jump takes taps only once the axe has been used after the salt.
-        Win(21, "refuse JumpClick; use L21Salt; use L21Axe; wait 0.5; tap JumpClick; wait 13.5");
+        // The jump takes taps only once the axe has been used after the salt; the axe used before
+        // the salt stays in the bag for another try.
+        Win(21, "use L21Axe; wait 0.5; refuse JumpClick; use L21Salt; item L21Axe tap; tap SetL21Axe; wait 0.5; tap JumpClick; wait 13.5");
         Lose(21, "tap TreeClick1; wait 5.5", 1);
     }
 

@@ -67,25 +67,17 @@ public class RuleTests : GameTest
     [Fact]
     public void WindowBag_SelectsDeselectsOpensBagPopsDeletesTheSelectedItemAndChainsCombinations()
     {
-        StartLevel(1);
-        Play("tap GetL1Cloth", "tap GetL1WetCloth", "wait 1", "item L1Cloth tap");
-        Assert.True(Bag.IsSelect("L1Cloth"));
-        Assert.Equal("L1Cloth", Bag.m_BagText.text);
-        Assert.Equal(1.75f, Item("L1Cloth").m_Icon.rectTransform.localScale.x);
-        Play("item L1WetCloth tap");
-        Assert.True(Bag.IsSelect("L1WetCloth"));
-        Assert.Equal(1f, Item("L1Cloth").m_Icon.rectTransform.localScale.x);
-        Play("item L1WetCloth tap");
+        StartLevel(15);
+        Play("tap GetL15Card1", "tap GetL15CardSet1", "wait 1", "item L15Card1 tap");
+        Assert.True(Bag.IsSelect("L15Card1"));
+        Assert.Equal("L15Card1", Bag.m_BagText.text);
+        Assert.Equal(1.75f, Item("L15Card1").m_Icon.rectTransform.localScale.x);
+        Play("item L15Coin tap");
+        Assert.True(Bag.IsSelect("L15Coin"));
+        Assert.Equal(1f, Item("L15Card1").m_Icon.rectTransform.localScale.x);
+        Play("item L15Coin tap");
         Assert.Null(Bag.m_SelectedItem);
         Assert.Equal(string.Empty, Bag.m_BagText.text);
-
-        OperationGetSet closeTV = Hotspot("CloseTV");
-        closeTV.m_GetItemNames = new[] { "L15CardSet1" };
-        closeTV.m_DeleteItemNames = new[] { "L1WetCloth" };
-        Play("item L1WetCloth tap", "tap CloseTV", "wait 1");
-        Assert.Null(Bag.m_SelectedItem);
-        Assert.Equal(string.Empty, Bag.m_BagText.text);
-        Assert.Equal(new[] { "L15CardSet1", "L1Cloth" }, Items());
 
         Play("item L15CardSet1 tap");
         PopBase pop = Game.GetPop<PopBase>("L15CardSet1");
@@ -94,24 +86,24 @@ public class RuleTests : GameTest
         Play("item L15CardSet1 tap");
         Assert.False(pop.gameObject.activeInHierarchy);
         Assert.False(Game.m_PopCloseTrigger.enabled);
-        Play("item L1Cloth tap", "item L15CardSet1 tap");
+        Play("item L15Card1 tap", "item L15CardSet1 tap");
         Assert.True(pop.gameObject.activeInHierarchy);
         Assert.True(Bag.IsSelect("L15CardSet1"));
         // The open pop's close trigger covers the scene, so the level's code deletes it.
-        Assert.False(m_Host.Execute("tap CloseTV"));
+        Assert.False(m_Host.Execute("tap GetL15Card2"));
         Bag.DeleteItem("L15CardSet1");
         Assert.False(pop.gameObject.activeInHierarchy);
         Assert.Null(Bag.m_SelectedItem);
 
         Game.m_LevelNow.m_Combinations = new[]
         {
-            new CombinationInfo { m_ItemName = new[] { "L1Cloth", "L1WetCloth" }, m_Destroy = new[] { true, false }, m_CombinationItemName = "L2Tape" },
-            new CombinationInfo { m_ItemName = new[] { "L2Tape", "L1WetCloth" }, m_Destroy = new[] { true, true }, m_CombinationItemName = "L2Cola" },
+            new CombinationInfo { m_ItemName = new[] { "L15Card1", "L15Card2" }, m_Destroy = new[] { true, false }, m_CombinationItemName = "L2Tape" },
+            new CombinationInfo { m_ItemName = new[] { "L2Tape", "L15Card2" }, m_Destroy = new[] { true, true }, m_CombinationItemName = "L2Cola" },
         };
-        Play("tap GetL1WetCloth");
-        Assert.Equal(new[] { "L1Cloth", "L1WetCloth" }, Items());
+        Play("tap GetL15Card2");
+        Assert.Equal(new[] { "L15Card1", "L15Card2", "L15Coin" }, Items());
         Play("wait 1");
-        Assert.Equal(new[] { "L2Cola" }, Items());
+        Assert.Equal(new[] { "L15Coin", "L2Cola" }, Items());
         Assert.True(Item("L2Cola").m_Icon.enabled);
     }
 
