@@ -13,8 +13,6 @@ public class RuleTests : GameTest
 {
     private Window_Hint Hint => Window<Window_Hint>(WindowName.Window_Hint);
 
-    private static OperationGetSet Hotspot(string name) => Engine.FindActive(name).GetComponent<OperationGetSet>();
-
     private BagItem Item(string name) => Engine.Objects.Select(o => o.GetComponent<BagItem>()).Single(i => i != null && i.m_Info != null && i.m_Info.m_ItemName == name);
 
     private string[] Items() => Engine.Objects.Select(o => o.GetComponent<BagItem>()).Where(i => i != null && i.m_Info != null).Select(i => i.m_Info.m_ItemName).OrderBy(n => n).ToArray();
@@ -33,7 +31,7 @@ public class RuleTests : GameTest
         Assert.Equal("True", Saved("L6H2"));
         Play("call Window_Game Btn_ClosePop");
 
-        Hotspot("GetL6BigMarbles").m_Parameters = "first_second";
+        Engine.FindActive("GetL6BigMarbles").GetComponent<OperationGetSet>().m_Parameters = "first_second";
         Play("tap GetL6BigMarbles");
         Assert.Equal("True", Saved("L6A2"));
         Assert.True(Bag.HasItem("L6BigMarbles"));
