@@ -34,8 +34,8 @@ public class FileManager
     {
         string path = Application.persistentDataPath + "//" + fileName;
 
-        // A missing or unreadable file yields an empty string. Callers treat that as having no
-        // data.
+        // A missing, unreadable or undecodable file yields an empty string. Callers treat that as
+        // having no data.
         if (!File.Exists(path))
         {
             return string.Empty;
@@ -52,14 +52,13 @@ public class FileManager
                     txt = sr.ReadToEnd();
                 }
             }
+            txt = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(txt));
         }
         catch (Exception e)
         {
             Debug.LogError(e.ToString());
             return string.Empty;
         }
-        // Invalid Base64 throws here, because this decode sits outside the try block.
-        txt = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(txt));
         return txt;
     }
 

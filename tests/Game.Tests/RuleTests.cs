@@ -252,7 +252,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void SaveData_AnEmptyOrMissingSaveStartsFresh()
+    public void SaveData_AnEmptyMissingOrCorruptSaveStartsFresh()
     {
         string file = Path.Combine(m_SaveFolder, AppConst.GameGlobalFile);
         File.WriteAllText(file, string.Empty);
@@ -260,6 +260,10 @@ public class RuleTests : GameTest
         Assert.True(IsOpen(WindowName.Window_Game));
         Assert.Equal(0, Game.m_LevelIndex);
         Assert.Equal("True", Saved("L1H4"));
+
+        File.WriteAllText(file, "{not Base64}");
+        Reboot();
+        Assert.True(IsOpen(WindowName.Window_Game));
 
         File.Delete(file);
         Reboot();
