@@ -1,3 +1,5 @@
+using System.Globalization;
+
 public static class Extension
 {
     public static bool ToBool(this string value)
@@ -12,7 +14,7 @@ public static class Extension
     public static float ToFloat(this string value)
     {
         float result;
-        if (float.TryParse(value, out result))
+        if (float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
         {
             return result;
         }

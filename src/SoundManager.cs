@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 public class SoundManager : MonoBehaviour
 {
@@ -36,12 +37,12 @@ public class SoundManager : MonoBehaviour
     public void SetVolumeBGM(float value)
     {
         m_ASBGM.volume = value;
-        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundBGM, value.ToString());
+        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundBGM, value.ToString(CultureInfo.InvariantCulture));
     }
     public void SetVolumeEffect(float value)
     {
         m_ASEffect.volume =m_ASEffectLoop.volume= value;
-        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundEffect, value.ToString());
+        GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeySoundEffect, value.ToString(CultureInfo.InvariantCulture));
     }
     public void PlayBGM(SoundName soundName)
     {

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -548,5 +549,21 @@ public class JobTests : GameTest
         SoundManager.Instance.SetVolumeBGM(0.25f);
         SoundManager.Instance.SetVolumeEffect(0.5f);
         Assert.StartsWith("music bgm_main playing at volume 0.25, effects at volume 0.5, looping none", Shown("sound"));
+
+        // The saved volume reads the same on a phone that writes decimals with a comma.
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            Reboot();
+            Assert.Equal(0.25f, SoundManager.Instance.m_ASBGM.volume);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
     }
 }
