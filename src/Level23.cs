@@ -85,12 +85,16 @@ public class Level23 : LevelBase
     }
 
     /// <summary>
-    /// Running out of time plays the same TV failure scene as a wrong tap.
+    /// Running out of time stops both loops and the TV sound, then plays the same TV failure scene
+    /// as a wrong tap.
     /// </summary>
     public override void TimeFinish()
     {
         m_WindowGame.MoveLevelPanel(2);
         Failed(0, 0, 3);
+        m_FrogTweener.Rewind(true);
+        m_TVTweener.Rewind(true);
+        SoundManager.Instance.StopEffectLoop();
         NormalFailed();
     }
 
@@ -151,6 +155,8 @@ public class Level23 : LevelBase
             Failed(0, 0, 3);
             GetAchieve(1);
             m_FrogTweener.Rewind(true);
+            m_TVTweener.Rewind(true);
+            SoundManager.Instance.StopEffect();
             NormalFailed();
         }
     }
@@ -258,6 +264,11 @@ public class Level23 : LevelBase
         GetAchieve(0);
         m_FrogTweener.Rewind(true);
         m_TVTweener.Rewind(true);
+        // Like the wrong mail, clears the TV image the flicker loop may have left on.
+        for (int i = 0; i < m_TVOpens.Length; i++)
+        {
+            m_TVOpens[i].enabled = false;
+        }
         SoundManager.Instance.StopEffect();
         SoundManager.Instance.PlayEffect(SoundName.effect_xhp);
         m_TVOpens[1].enabled = true;

@@ -160,6 +160,12 @@ public class LevelTests13To25 : GameTest
     {
         Win(23, "tap OpenTV; wait 3; tap PhoneClick; wait 6; use L23Mail2; wait 4.5");
         Lose(23, "wait 29; none; wait 4.5");
+
+        // Time running out while the TV plays stops its sound; a second phone tap stops the flicker.
+        Play("call Window_Result Btn_Restart", "tap OpenTV", "wait 30.5");
+        Assert.Contains("looping none", Shown("sound"));
+        Play("wait 3", "call Window_Result Btn_Restart", "tap OpenTV", "wait 3", "tap PhoneClick", "wait 8", "tap PhoneClick", "wait 2.9");
+        Assert.Contains("last effect effect_stick", Shown("sound"));
     }
 
     [Fact]
