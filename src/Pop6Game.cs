@@ -71,7 +71,7 @@ public class Pop6Game : PopBase
             CoroutineManager.Instance.DelayTime(1, () =>
             {
                 // m_FirstTime lets the opponent take a single return shot, 1s after the player's
-                // shot settles.
+                // shot settles; CheckBall also sets it once it has decided the game.
                 if (!m_FirstTime)
                 {
                     int index = 0;
@@ -158,6 +158,8 @@ public class Pop6Game : PopBase
         // score fails.
         if (m_UseBallIndex == 4)
         {
+            m_FirstTime = true;
+
             CoroutineManager.Instance.DelayTime(1, () =>
             {
                 m_WindowGame.ClosePop(m_PopName);
@@ -170,6 +172,8 @@ public class Pop6Game : PopBase
         {
             if (m_Score[0] > 0)
             {
+                m_FirstTime = true;
+
                 CoroutineManager.Instance.DelayTime(1, () =>
                 {
                     m_WindowGame.ClosePop(m_PopName);
