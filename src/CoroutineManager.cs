@@ -42,12 +42,15 @@ public class CoroutineManager : MonoBehaviour
 
     public void Repeat(float interval, int times, Action callBack, Action finishCallBack, string key = null)
     {
-        // The coroutine starts before the previous task with the same key is stopped. A newer call
-        // with that key therefore cancels the older one.
-        var coroutine = StartCoroutine(RepeatCoroutine(interval, times, callBack, finishCallBack, key));
+        // A newer call with the same key cancels the older one. It is stopped first, as with times of
+        // zero or less the new coroutine ends, and is not registered, before StartCoroutine returns.
         if (!string.IsNullOrEmpty(key))
         {
             Remove(key);
+        }
+        var coroutine = StartCoroutine(RepeatCoroutine(interval, times, callBack, finishCallBack, key));
+        if (!string.IsNullOrEmpty(key) && times > 0)
+        {
             m_CoroutineDic.Add(key, coroutine);
         }
     }

@@ -50,6 +50,7 @@ public class LanguageManager
         if (!m_LanguageDic.TryGetValue(languageID, out languange))
         {
             Debug.LogError(string.Format("ID = {0} Language Not Found", languageID));
+            languange = string.Empty;
         }
         return languange;
     }

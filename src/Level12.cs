@@ -204,6 +204,7 @@ public class Level12 : LevelBase
             Failed(0, 0, 3);
             GetAchieve(1);
 
+            m_RoleAs[0].gameObject.SetActive(false);
             m_RoleAs[1].enabled = true;
 
             DOTween.Sequence().

@@ -263,7 +263,7 @@ public class Level18 : LevelBase
                         // The hit object drops 100 units while spinning two full turns in 0.5 s,
                         // the same length as the drop.
                         m_RoleDPlanes[0].rectTransform.DOAnchorPosY(-400f, 0.5f);
-                        m_RoleDPlanes[0].rectTransform.DORotate(new Vector3(0f, 0f, -360f), 0.25f).SetEase(Ease.Linear).SetLoops(2, LoopType.Restart);
+                        m_RoleDPlanes[0].rectTransform.DORotate(new Vector3(0f, 0f, -360f), 0.25f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(2, LoopType.Restart);
                     });
                 });
             })
@@ -286,7 +286,7 @@ public class Level18 : LevelBase
                         m_RoleCPlanes[0].enabled = false;
                         m_RoleCPlanes[2].color = Color.white;
                         m_RoleCPlanes[0].rectTransform.DOAnchorPosY(-450f, 0.5f);
-                        m_RoleCPlanes[0].rectTransform.DORotate(new Vector3(0f, 0f, -360f), 0.25f).SetEase(Ease.Linear).SetLoops(2, LoopType.Restart);
+                        m_RoleCPlanes[0].rectTransform.DORotate(new Vector3(0f, 0f, -360f), 0.25f, RotateMode.FastBeyond360).SetEase(Ease.Linear).SetLoops(2, LoopType.Restart);
                     });
                 });
             })

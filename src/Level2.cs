@@ -39,10 +39,11 @@ public class Level2 : LevelBase {
     }
 
     /// <summary>
-    /// Kills the heart timer and any pending eat or drink delay so none fires after the level is
-    /// hidden.
+    /// Kills the pulsing marker, the heart timer and any pending eat or drink delay so none fires
+    /// after the level is hidden.
     /// </summary>
     private void OnDisable() {
+        m_QMTweener.Kill();
         m_PlayTweener.Kill();
         CoroutineManager.Instance.Remove("DrinkEat");
     }

@@ -104,6 +104,9 @@ public class Level20 : LevelBase
 
     public void OpenTV()
     {
+        // Stops the look-up loop so it cannot replace the angry teacher.
+        StopAllCoroutines();
+
         m_Role[0].SetActive(false);
         m_Role[1].SetActive(true);
         m_Role[2].SetActive(false);
@@ -259,6 +262,8 @@ public class Level20 : LevelBase
         {
             // failed
             StopAllCoroutines();
+
+            isSettingDrug = false;
 
 
             m_Role[0].SetActive(false);

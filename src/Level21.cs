@@ -48,8 +48,8 @@ public class Level21 : LevelBase
             // world 0.
             m_WorldTrans[0].DOAnchorPos(new Vector2(131, 285), 2).OnComplete(() =>
               {
-                  m_World3Role[0].DOFade(0,1.5f);
-                  m_World3Role[1].DOFade(1, 1.5f);
+                  m_World2Role[0].DOFade(0,1.5f);
+                  m_World2Role[1].DOFade(1, 1.5f);
                   SoundManager.Instance.PlayEffect(SoundName.effect_light, 1);
               });
         }

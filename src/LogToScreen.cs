@@ -30,6 +30,10 @@ public class LogToScreen : MonoBehaviour
         Application.logMessageReceived += HandleLog;
         windowRect = new Rect(0, 0, Screen.width, Screen.height / 4);
     }
+    private void OnDestroy()
+    {
+        Application.logMessageReceived -= HandleLog;
+    }
     void OnGUI()
     {
         GUI.skin.label.fontSize = 30;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class WorldPosStay : MonoBehaviour
 {
-    private Vector2 m_RegionPos;
+    private Vector3 m_RegionPos;
     private Transform m_Trans;
     void Start()
     {
